@@ -19,6 +19,8 @@ public class LevelGenerator : MonoBehaviour {
 
 	void GenerateCitySectionMacro()
 	{
+		foreach (RoadSection.RoadType roadType in Enum.GetValues(typeof(RoadSection.RoadType)))
+			GenerateRoadPiece (roadType);
 	}
 
 	/// <summary>

@@ -27,9 +27,7 @@ public class ScoresScreen : GUIScreen {
     }
     
     private void ResetData(){ 
-        
-        
-        
+        GetComponentInChildren<ScoreScreen>().Reset();
     }    
     
     protected override void OnClose(){
