@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of the menu screens. Its buttons reach it through ButtonHit; entering the Leaving state
-/// closes the screen through OnClose.
+/// Base of the menu screens. Its buttons reach it through ButtonHit; a screen put in the Leaving
+/// state closes through OnClose on its next frame.
 /// </summary>
 public class GUIScreen : MonoBehaviour
 {
@@ -22,7 +22,13 @@ public class GUIScreen : MonoBehaviour
 	public void ChangeState(MenuState newState)
 	{
 		state = newState;
+	}
 
+	/// <summary>
+	/// A leaving screen closes on the next frame, after the button's command has been kept.
+	/// </summary>
+	void Update()
+	{
 		if (state == MenuState.Leaving)
 		{
 			OnClose();

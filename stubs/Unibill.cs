@@ -32,11 +32,14 @@ public class PurchasableItem
 /// </summary>
 public static class Unibiller
 {
+	// Restores and cancellations never happen here; the game still subscribes to them.
+#pragma warning disable CS0067
 	public static event Action<UnibillState> onBillerReady;
 	public static event Action<bool> onTransactionsRestored;
 	public static event Action<PurchasableItem> onPurchaseComplete;
 	public static event Action<PurchasableItem> onPurchaseFailed;
 	public static event Action<PurchasableItem> onPurchaseCancelled;
+#pragma warning restore CS0067
 
 	/// <summary>The products of the game's shop.</summary>
 	static readonly List<PurchasableItem> items = new List<PurchasableItem>

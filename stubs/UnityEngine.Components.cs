@@ -110,13 +110,12 @@ namespace UnityEngine
 			}
 			List<Collider> all = Live();
 			var boxes = all.ToDictionary(c => c, c => c.bounds);
+			var bodies = all.ToDictionary(c => c, c => c.attachedRigidbody);
 			var now = new HashSet<(Collider, Collider)>();
-			var moving = all.Where(c => c.attachedRigidbody != null).ToList();
-			foreach (Collider a in moving)
+			foreach (Collider a in all.Where(c => bodies[c] != null).ToList())
 				foreach (Collider b in all)
 				{
-					if (a == b || (b.attachedRigidbody != null && b.GetInstanceID() < a.GetInstanceID() && moving.Contains(b))) continue;
-					if (a.attachedRigidbody == b.attachedRigidbody) continue;
+					if (a == b || bodies[a] == bodies[b]) continue;
 					if (ignored.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
 					if (!boxes[a].Intersects(boxes[b])) continue;
 					var pair = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
@@ -234,6 +233,7 @@ namespace UnityEngine
 	public enum PlayMode { StopSameLayer, StopAll }
 	public enum QueueMode { CompleteOthers, PlayNow }
 
+	[Serializable]
 	public partial class AnimationState
 	{
 		public string name;
@@ -246,7 +246,7 @@ namespace UnityEngine
 	/// <summary>Legacy animation: keeps which states play and moves their time on each frame.</summary>
 	public partial class Animation : Behaviour
 	{
-		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		readonly Queue<string> queued = new Queue<string>();
 		public string clip;
 		public WrapMode wrapMode;

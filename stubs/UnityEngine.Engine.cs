@@ -67,7 +67,7 @@ namespace UnityEngine
 			RunTimers();
 			foreach (MonoBehaviour m in Running().ToList())
 				foreach (Coroutine c in m.coroutines.ToList())
-					if (!m.destroyed && m.gameObject.activeInHierarchy) c.Advance();
+					if (!m.destroyed && m.gameObject.activeInHierarchy && c.resumedFrame != Time.frameCount) c.Advance();
 			ForEachRunning(m => Call(m, "LateUpdate", null, false));
 			Audio.Advance(seconds);
 			DestroyDue();
@@ -301,6 +301,12 @@ namespace UnityEngine
 			{
 				Array copy = (Array)a.Clone();
 				for (int i = 0; i < a.Length; i++) copy.SetValue(CopyValue(a.GetValue(i), map), i);
+				return copy;
+			}
+			if (v is IDictionary dict && v.GetType().IsGenericType)
+			{
+				var copy = (IDictionary)Activator.CreateInstance(v.GetType());
+				foreach (DictionaryEntry e in dict) copy[e.Key] = CopyValue(e.Value, map);
 				return copy;
 			}
 			if (v is IList list && v.GetType().IsGenericType)

@@ -271,11 +271,14 @@ namespace UnityEngine
 		internal float waitUntil;
 		internal Coroutine waitFor;
 		internal bool done;
+		internal int resumedFrame = -1;
 
 		internal void Stop() { done = true; owner.coroutines.Remove(this); }
 
+		/// <summary>Runs the routine to its next yield; once a frame at most.</summary>
 		internal void Advance()
 		{
+			resumedFrame = Time.frameCount;
 			while (!done)
 			{
 				if (waitFor != null && !waitFor.done) return;
@@ -390,7 +393,9 @@ namespace UnityEngine
 		public Transform FindChild(string path) { return Find(path); }
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
 		public void DetachChildren() { foreach (Transform c in children.ToList()) c.parent = null; }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+		/// <summary>Walks the children by index, as the engine does: a child detached on the way shifts
+		/// the next one into its place, which the walk then skips.</summary>
+		public IEnumerator GetEnumerator() { for (int i = 0; i < children.Count; i++) yield return children[i]; }
 
 		/// <summary>This object and every descendant, parents first.</summary>
 		internal IEnumerable<GameObject> Hierarchy()
