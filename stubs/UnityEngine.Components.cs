@@ -23,9 +23,10 @@ namespace UnityEngine
 		{
 			Vector3 ext = Vector3.Scale(size, transform.lossyScale) * 0.5f;
 			Quaternion rot = transform.rotation;
-			var b = new Bounds(transform.TransformPoint(center), Vector3.zero);
+			Vector3 middle = transform.TransformPoint(center);
+			var b = new Bounds(middle, Vector3.zero);
 			for (int i = 0; i < 8; i++)
-				b.Encapsulate(b.center + rot * new Vector3((i & 1) == 0 ? -ext.x : ext.x, (i & 2) == 0 ? -ext.y : ext.y, (i & 4) == 0 ? -ext.z : ext.z));
+				b.Encapsulate(middle + rot * new Vector3((i & 1) == 0 ? -ext.x : ext.x, (i & 2) == 0 ? -ext.y : ext.y, (i & 4) == 0 ? -ext.z : ext.z));
 			return b;
 		}
 	}
