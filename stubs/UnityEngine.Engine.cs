@@ -460,13 +460,15 @@ namespace UnityEngine
 	{
 		public static string host = Environment.GetEnvironmentVariable("PING_HOST") ?? "127.0.0.1";
 		readonly System.Threading.Tasks.Task<System.Net.NetworkInformation.PingReply> reply;
+		readonly int sentFrame = Time.frameCount;
 		public readonly string ip;
 		public Ping(string address)
 		{
 			ip = address;
 			reply = new System.Net.NetworkInformation.Ping().SendPingAsync(host, 1000);
 		}
-		public bool isDone { get { return reply.IsCompleted; } }
+		/// <summary>An answer arrives a frame later at the soonest, as over a network.</summary>
+		public bool isDone { get { return Time.frameCount > sentFrame && reply.IsCompleted; } }
 		/// <summary>The round trip in milliseconds, or -1 while unanswered or failed.</summary>
 		public int time
 		{

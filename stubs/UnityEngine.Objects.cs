@@ -45,10 +45,14 @@ namespace UnityEngine
 		public static void Destroy(Object o, float t) { if (o) Engine.QueueDestroy(o, t); }
 		public static void DestroyImmediate(Object o) { if (o) Engine.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o) { Engine.KeepOnLoad(o); }
+		/// <summary>The array's element type is the one asked for, so callers may cast it.</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			return Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components)
-				.Where(c => type.IsInstanceOfType(c)).Cast<Object>().ToArray();
+			var found = Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components)
+				.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
+			var typed = (Object[])Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return typed;
 		}
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
