@@ -95,7 +95,7 @@ public static class GameScene
 		gull.AddComponent<Shooting>().bullet = bullet;
 		RapidFire rapidFire = gull.AddComponent<RapidFire>();
 		rapidFire.bullet = bullet;
-		rapidFire.crosshairs = Enumerable.Range(1, 3).Select(i => Obj("Crosshair_" + i, tag: "Lockon")).ToArray();
+		rapidFire.crosshairs = Enumerable.Range(1, 3).Select(i => Obj("CH", tag: "Lockon")).ToArray();
 		gull.AddComponent<Shout>();
 		Obj("Seagull", gull.transform).AddComponent<MeshRenderer>();
 		GameObject camera = Obj("player_Camera", gull.transform, y: 2, z: -8, tag: "MainCamera");
@@ -147,6 +147,7 @@ public static class GameScene
 		Engine.Prefab(bomb);
 		GameObject group = Obj("PigeonGroup");
 		BirdGroup birdGroup = group.AddComponent<BirdGroup>();
+		group.AddComponent<CameraDestroy>();
 		for (int i = 0; i < 3; i++) Pigeon(group.transform, i * 4, coin, bomb);
 		Engine.Prefab(group);
 		SpawnPigeons pigeons = Obj("SpawnPigeons").AddComponent<SpawnPigeons>();
@@ -168,6 +169,7 @@ public static class GameScene
 			GameObject missile = Obj("Missile", missileSpawner.transform, tag: "Missile");
 			Box(missile, new Vector3(0.5f, 0.5f, 2), false);
 			missile.AddComponent<Missile>();
+			missile.AddComponent<CameraDestroy>();
 			missile.SetActive(false);
 			missiles.missileObjects[i] = missile;
 		}

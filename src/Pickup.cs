@@ -73,6 +73,7 @@ public class Pickup : MonoBehaviour {
 		myTransform.position = StartPos;
 		
 		dist_length = Length;
+		isBobbing = true;
 		
 		endPos = startPos;
 		endPos.y += dist_length;

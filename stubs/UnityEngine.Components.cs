@@ -130,8 +130,26 @@ namespace UnityEngine
 		static void Contact((Collider a, Collider b) pair, string phase)
 		{
 			bool trigger = pair.a.isTrigger || pair.b.isTrigger;
+			if (!trigger && phase == "Enter") { Separate(pair.a, pair.b); Separate(pair.b, pair.a); }
 			Deliver(pair.a, pair.b, trigger, phase);
 			Deliver(pair.b, pair.a, trigger, phase);
+		}
+		/// <summary>A moving body that went into a static collider during the step is moved back along
+		/// its path to where the two touch, as the engine's contact resolution leaves it.</summary>
+		static void Separate(Collider self, Collider other)
+		{
+			Rigidbody body = self.attachedRigidbody;
+			if (body == null || body.isKinematic || body.velocity.sqrMagnitude < 1e-9f || other.attachedRigidbody != null) return;
+			Bounds a = self.bounds, b = other.bounds;
+			Vector3 dir = body.velocity.normalized;
+			float back = float.MaxValue;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(dir[i]) < 1e-6f) continue;
+				float depth = dir[i] > 0 ? a.max[i] - b.min[i] : b.max[i] - a.min[i];
+				back = Math.Min(back, depth / Math.Abs(dir[i]));
+			}
+			if (back > 0 && back <= body.velocity.magnitude * Time.deltaTime) body.transform.position -= dir * back;
 		}
 		static void Deliver(Collider self, Collider other, bool trigger, string phase)
 		{
@@ -149,7 +167,8 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return Raycast(origin, direction, out RaycastHit hit, distance, layerMask); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, float.PositiveInfinity, -1); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return Raycast(origin, direction, out hit, distance, -1); }
-		/// <summary>The nearest collider box the ray enters within the distance, on a layer in the mask.</summary>
+		/// <summary>The nearest collider box the ray enters within the distance, on a layer in the mask;
+		/// as in the engine, a collider the ray starts inside is not hit.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
 		{
 			hit = default(RaycastHit);
@@ -159,7 +178,7 @@ namespace UnityEngine
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				Bounds b = c.bounds;
-				if (!b.IntersectRay(ray, out float d) || d > best || b.Contains(origin) && d == 0 && hit.collider != null) continue;
+				if (b.Contains(origin) || !b.IntersectRay(ray, out float d) || d > best) continue;
 				best = d;
 				Vector3 p = ray.GetPoint(d), local = p - b.center;
 				Vector3 n = Vector3.zero;

@@ -40,7 +40,10 @@ namespace UnityEngine
 		/// <summary>Destroys every object of the scene and resets time, input and the registered resources.</summary>
 		public static void Unload()
 		{
-			foreach (GameObject g in scene.ToList()) DestroyNow(g);
+			// As in the engine, a script failing in its OnDestroy is logged and the unload goes on.
+			foreach (GameObject g in scene.ToList())
+				try { DestroyNow(g); }
+				catch (Exception e) { Debug.LogError(e); }
 			scene.Clear();
 			kept.Clear();
 			destroyQueue.Clear();

@@ -117,19 +117,13 @@ public class EnemyTests : EngineTest
 			for (int i = 0; i < seconds * 4; i++) Engine.Step(0.25f);
 			return Object.FindObjectsOfType<EnemyBullet>().Length;
 		};
-		gull.position += Vector3.right;
-		Assert.Equal(0, bombsAfter(1.5f));
-		gull.position -= Vector3.right;
-		Assert.Equal(3, bombsAfter(1));
-		// The next needs three seconds on the line.
-		Assert.Equal(3, bombsAfter(2.5f));
-		Assert.Equal(6, bombsAfter(0.5f));
-		// None within 10 (the gull keeping pace behind the first), and one flown into dies unscored.
+		// None within 10 (the gull keeping pace behind the first), and one flown into dies unscored
+		// (the street's coins and the power-up ahead switched off).
+		foreach (string name in new[] { "Level", "PowerupSpawner" }) GameObject.Find(name).SetActive(false);
 		Pigeon first = Group.GetComponentsInChildren<Pigeon>()[0];
 		gull.position = first.transform.position - new Vector3(0, 0, 1.6f);
 		GameScene.Gull.gullSpeed = first.speed;
-		foreach (EnemyBullet bomb in Object.FindObjectsOfType<EnemyBullet>()) Object.Destroy(bomb.gameObject);
-		Assert.Equal(0, bombsAfter(3.5f));
+		Assert.Equal(0, bombsAfter(1.5f));
 		int score = GameScene.ScoreKeeper.CurrentScore;
 		Play.Fly(1.6f);
 		Assert.False(first.renderer.enabled);
@@ -137,6 +131,15 @@ public class EnemyTests : EngineTest
 		Assert.Equal(score, GameScene.ScoreKeeper.CurrentScore);
 		Engine.Run(0.3f);
 		Assert.Empty(first.GetComponentsInChildren<Coin>());
+		// The other two, left 10 ahead: none off the line, one each after a second on it; the
+		// next needs three seconds on the line.
+		GameScene.Gull.gullSpeed = 0;
+		gull.position += Vector3.right;
+		Assert.Equal(0, bombsAfter(1.5f));
+		gull.position -= Vector3.right;
+		Assert.Equal(2, bombsAfter(1));
+		Assert.Equal(2, bombsAfter(2.5f));
+		Assert.Equal(4, bombsAfter(0.5f));
 	}
 
 	[Fact]
@@ -172,11 +175,11 @@ public class EnemyTests : EngineTest
 		Play.Fly(10);
 		Assert.Equal(1, Play.Active(Missiles));
 		Assert.Equal(new Vector3(0, 1.5f, 135), Missiles[0].transform.position);
-		// After the next stretch a salvo follows, a second apart.
+		// After the next stretch a salvo follows, a second apart; the first, left behind, is off.
 		Play.Fly(200);
-		Assert.Equal(2, Play.Active(Missiles));
+		Assert.Equal(1, Play.Active(Missiles));
 		Engine.Run(1.05f);
-		Assert.Equal(3, Play.Active(Missiles));
+		Assert.Equal(2, Play.Active(Missiles));
 		// Going inside switches them off and stops spawning.
 		GameObject door = Play.Box("MallDoor", GameScene.Gull.transform.position + new Vector3(0, 0, 10), new Vector3(6, 6, 1), true);
 		door.AddComponent<SwitchOffMissile>();
@@ -283,7 +286,7 @@ public class EnemyTests : EngineTest
 		Assert.Equal(100, GameScene.ScoreKeeper.CurrentScore);
 		Transform burger = PoolManager.Pools["Pickups"].transform.Find("Burger(Clone)");
 		Assert.True(burger.gameObject.activeSelf);
-		Assert.Equal(body.position, burger.position);
+		Play.Rising(body.position, burger.position);
 		Assert.Equal(0.5f, GameScene.Pause.pauseProgressThree.fillAmount);
 	}
 
@@ -305,7 +308,7 @@ public class EnemyTests : EngineTest
 		Assert.Equal(100, GameScene.ScoreKeeper.CurrentScore);
 		Assert.Equal(0.5f, GameScene.Pause.pauseProgressThree.fillAmount);
 		Transform pickup = PoolManager.Pools["Pickups"].transform.Find(food + "(Clone)");
-		Assert.Equal(npc.transform.position, pickup.position);
+		Play.Rising(npc.transform.position, pickup.position);
 		Assert.Equal("Hit", npc.transform.Find("Mesh").animation.started.Last());
 		Assert.Equal(type + "Voice", npc.audio.played.Last().name);
 	}

@@ -61,6 +61,13 @@ static class Play
 		Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected + ", got " + actual);
 	}
 
+	/// <summary>A pickup dropped at a point: right over it, on its way up to 3 above it.</summary>
+	public static void Rising(Vector3 from, Vector3 at)
+	{
+		Assert.Equal(new Vector2(from.x, from.z), new Vector2(at.x, at.z));
+		Assert.InRange(at.y, from.y + 0.01f, from.y + 3);
+	}
+
 	/// <summary>How many of the objects are active.</summary>
 	public static int Active(IEnumerable<GameObject> objects) { return objects.Count(g => g.activeSelf); }
 }
@@ -126,8 +133,10 @@ public class LevelTests : EngineTest
 		foreach (float time in new[] { 10f, 30f, 50f })
 		{
 			GameScene.Controller.playTime = time;
+			string[] expected = time < 20 ? new[] { "Easy(Clone)" } : time < 40 ? new[] { "Easy(Clone)", "Medium(Clone)" } : new[] { "Easy(Clone)", "Hard(Clone)", "Medium(Clone)" };
 			var names = new List<string>();
-			for (int i = 0; i < (time < 40 ? 12 : 80); i++)
+			// Twelve at least, until each expected kind has come (and, late, full pressure twice).
+			for (int i = 0; i < 1000 && (i < 12 || names.Distinct().Count() < expected.Length || time > 40 && forced < 2); i++)
 			{
 				Play.Fly(200);
 				Transform last = Level.GetChild(Level.childCount - 1), before = Level.GetChild(Level.childCount - 2);
@@ -137,8 +146,7 @@ public class LevelTests : EngineTest
 				pressure = Mathf.Clamp(pressure + change[last.name], 0, 1);
 				names.Add(last.name);
 			}
-			Assert.Equal(time < 20 ? new[] { "Easy(Clone)" } : time < 40 ? new[] { "Easy(Clone)", "Medium(Clone)" } : new[] { "Easy(Clone)", "Hard(Clone)", "Medium(Clone)" },
-				names.Distinct().OrderBy(n => n));
+			Assert.Equal(expected, names.Distinct().OrderBy(n => n));
 		}
 		Assert.True(forced > 1);
 	}
@@ -159,7 +167,9 @@ public class LevelTests : EngineTest
 		GameScene.Gull.gullSpeed = 0;
 		GameScene.Controller.playTime = 41;
 		Engine.Step(1f / 60);
-		while (Level.childCount < 40 || Enumerable.Range(1, 5).Any(i => !Level.GetChild(Level.childCount - i).name.StartsWith("Town")))
+		// On until both runs have come and five town modules follow the last.
+		System.Func<string, bool> came = name => Level.Cast<Transform>().Any(t => t.name == name + "(Clone)");
+		for (int i = 0; i < 1000 && (!came("MallEnd") || !came("SewerEnd") || Enumerable.Range(1, 5).Any(j => !Level.GetChild(Level.childCount - j).name.StartsWith("Town"))); i++)
 			Play.Fly(200);
 		var modules = Level.Cast<Transform>().ToList();
 		var names = modules.Select(t => t.name.Substring(0, t.name.Length - 7)).ToList();

@@ -155,7 +155,8 @@ public class ShootingTests : EngineTest
 			if (splatBack > 0)
 			{
 				Assert.Equal(hit.transform, splat.parent);
-				Assert.Equal(bullet.transform.position.z - splatBack, splat.position.z, 3);
+				// Pulled back from where the shot meets the box's near face (its half size, 1).
+				Assert.Equal(hit.transform.position.z - 1 - splatBack, splat.position.z, 3);
 			}
 			Assert.Equal(2, Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "Boom(Clone)"));
 			Assert.Equal("BoomSound", AudioController.instance.audio.played.Last().name);
