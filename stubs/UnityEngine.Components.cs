@@ -57,7 +57,6 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public bool isKinematic, useGravity;
-		public void AddForce(Vector3 force) { velocity += force; }
 	}
 
 	public partial class Collision
@@ -66,7 +65,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Vector3 relativeVelocity;
 	}
 
 	public struct RaycastHit
@@ -92,7 +90,6 @@ namespace UnityEngine
 			else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
 		}
 		public static void IgnoreLayerCollision(int a, int b) { IgnoreLayerCollision(a, b, true); }
-		public static bool GetIgnoreLayerCollision(int a, int b) { return ignored.Contains((a, b)); }
 		internal static void Reset() { ignored.Clear(); touching.Clear(); }
 
 		static List<Collider> Live()
@@ -154,7 +151,7 @@ namespace UnityEngine
 		static void Deliver(Collider self, Collider other, bool trigger, string phase)
 		{
 			if (!self || !other || !self.gameObject.activeInHierarchy) return;
-			object arg = trigger ? other : (object)new Collision { collider = other, relativeVelocity = (other.attachedRigidbody?.velocity ?? Vector3.zero) - (self.attachedRigidbody?.velocity ?? Vector3.zero) };
+			object arg = trigger ? other : (object)new Collision { collider = other };
 			string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
 			var receivers = new List<GameObject> { self.gameObject };
 			Rigidbody body = self.attachedRigidbody;
@@ -225,7 +222,6 @@ namespace UnityEngine
 		public void Play() { playing = true; paused = false; time = 0; if (clip != null) played.Add(clip); }
 		public void Stop() { playing = false; paused = false; time = 0; }
 		public void Pause() { if (playing) paused = true; }
-		public void UnPause() { paused = false; }
 		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) played.Add(c); }
 	}
@@ -250,8 +246,6 @@ namespace UnityEngine
 
 	#region Animation
 	public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
-	public enum PlayMode { StopSameLayer, StopAll }
-	public enum QueueMode { CompleteOthers, PlayNow }
 
 	[Serializable]
 	public partial class AnimationState
@@ -260,7 +254,6 @@ namespace UnityEngine
 		public float speed = 1, time, length = 1, weight = 1;
 		public bool enabled;
 		public WrapMode wrapMode;
-		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
 	}
 
 	/// <summary>Legacy animation: keeps which states play and moves their time on each frame.</summary>
@@ -281,9 +274,7 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public void AddClip(string name, float length, WrapMode mode) { AnimationState s = this[name]; s.length = length; s.wrapMode = mode; }
 		public bool isPlaying { get { return states.Values.Any(s => s.enabled); } }
-		public bool IsPlaying(string name) { return states.TryGetValue(name, out AnimationState s) && s.enabled; }
 		public bool Play() { return clip != null && Play(clip); }
 		public bool Play(string name)
 		{
@@ -294,11 +285,9 @@ namespace UnityEngine
 			started.Add(name);
 			return true;
 		}
-		public bool Play(string name, PlayMode mode) { return Play(name); }
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
 		public void PlayQueued(string name) { if (isPlaying) queued.Enqueue(name); else Play(name); }
-		public void PlayQueued(string name, QueueMode mode) { if (mode == QueueMode.PlayNow) Play(name); else PlayQueued(name); }
 		public void Stop() { foreach (AnimationState s in states.Values) { s.enabled = false; s.time = 0; } queued.Clear(); }
 		public void Stop(string name) { if (states.TryGetValue(name, out AnimationState s)) { s.enabled = false; s.time = 0; } }
 
@@ -315,18 +304,12 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The animator keeps its parameters and triggers; the state machine is the asset's.</summary>
+	/// <summary>The animator keeps its triggers; the state machine is the asset's.</summary>
 	public partial class Animator : Behaviour
 	{
-		public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public readonly HashSet<string> triggers = new HashSet<string>();
 		public void SetTrigger(string name) { triggers.Add(name); }
 		public void ResetTrigger(string name) { triggers.Remove(name); }
-		public void SetBool(string name, bool v) { parameters[name] = v; }
-		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-		public void SetFloat(string name, float v) { parameters[name] = v; }
-		public void SetInteger(string name, int v) { parameters[name] = v; }
-		public void Play(string state) { parameters["state"] = state; }
 	}
 	#endregion
 
@@ -334,9 +317,7 @@ namespace UnityEngine
 	public partial class ParticleSystem : Component
 	{
 		public bool isPlaying;
-		public bool enableEmission = true, loop = true;
-		public float emissionRate = 10, startSpeed = 5, startLifetime = 5, startSize = 1;
-		public Color startColor = Color.white;
+		public float startSpeed = 5, startLifetime = 5;
 		public uint randomSeed;
 		public float time;
 		public void Play() { Play(true); }
@@ -349,25 +330,15 @@ namespace UnityEngine
 
 	public partial class ParticleEmitter : Component
 	{
-		public bool emit = true, enabled = true;
-		public float minEmission, maxEmission;
+		public bool emit = true;
 	}
 
-	public partial class Texture : Object { public int width, height; }
-
-	public partial class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
+	public partial class Texture : Object { }
 
 	public partial class Material : Object
 	{
 		public Color color = Color.white;
 		public int renderQueue = 2000;
-		public Texture mainTexture;
-		public Shader shader;
-		public Material() { }
-		public Material(Material source) { name = source.name; color = source.color; renderQueue = source.renderQueue; mainTexture = source.mainTexture; shader = source.shader; }
 	}
 
 	public partial class Renderer : Component
@@ -375,23 +346,15 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material[] materials = { new Material() };
 		public Material material { get { return materials[0]; } set { materials[0] = value; } }
-		public Material sharedMaterial { get { return materials[0]; } set { materials[0] = value; } }
-		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
 		/// <summary>A unit box around the object, scaled by its transform.</summary>
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 	public partial class MeshRenderer : Renderer { }
-	public partial class Sprite : Object { }
-	public partial class SpriteRenderer : Renderer
-	{
-		public Sprite sprite;
-		public Color color = Color.white;
-	}
+	public partial class SpriteRenderer : Renderer { }
 
 	public partial class Camera : Behaviour
 	{
-		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
+		public float fieldOfView = 60, farClipPlane = 1000;
 		/// <summary>The enabled camera tagged MainCamera on an active object.</summary>
 		public static Camera main
 		{

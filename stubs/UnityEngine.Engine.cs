@@ -334,8 +334,6 @@ namespace UnityEngine
 		public static float time, deltaTime, timeScale = 1;
 		public static int frameCount;
 		internal static bool inFixedTimeStep;
-		public static float fixedDeltaTime { get { return deltaTime; } }
-		public static float realtimeSinceStartup { get { return time; } }
 		internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; }
 	}
 
@@ -344,10 +342,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	/// <summary>The keyboard and touch screen, as a device the host sets.</summary>
@@ -356,9 +352,7 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		public static Touch[] touches = new Touch[0];
 		public static int touchCount { get { return touches.Length; } }
-		public static Touch GetTouch(int i) { return touches[i]; }
 		public static bool GetKey(KeyCode k) { return held.Contains(k); }
-		public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
 
 		/// <summary>The host presses or releases a key before the next Step.</summary>
@@ -381,14 +375,12 @@ namespace UnityEngine
 			lines.Add(message?.ToString());
 			if (echo) Console.WriteLine(message);
 		}
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
 	}
 
 	public static partial class Application
 	{
 		public static readonly List<string> openedURLs = new List<string>();
-		public static bool isEditor { get { return false; } }
 		/// <summary>Records the address and logs it; no browser is opened here.</summary>
 		public static void OpenURL(string url)
 		{
@@ -434,17 +426,11 @@ namespace UnityEngine
 		public static void Reload() { values = null; }
 
 		public static void SetInt(string key, int v) { Values[key] = new[] { "i", v.ToString(System.Globalization.CultureInfo.InvariantCulture) }; }
-		public static void SetFloat(string key, float v) { Values[key] = new[] { "f", v.ToString("R", System.Globalization.CultureInfo.InvariantCulture) }; }
 		public static void SetString(string key, string v) { Values[key] = new[] { "s", v }; }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue)
 		{
 			return Values.TryGetValue(key, out string[] v) && v[0] == "i" ? int.Parse(v[1], System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
-		}
-		public static float GetFloat(string key) { return GetFloat(key, 0); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			return Values.TryGetValue(key, out string[] v) && v[0] == "f" ? float.Parse(v[1], System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
 		}
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue)
