@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal class Timer { public string method; public float due, repeat; }
 
 		static readonly List<GameObject> scene = new List<GameObject>();
-		static readonly HashSet<GameObject> kept = new HashSet<GameObject>();
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static int loading;
@@ -45,7 +44,6 @@ namespace UnityEngine
 				try { DestroyNow(g); }
 				catch (Exception e) { Debug.LogError(e); }
 			scene.Clear();
-			kept.Clear();
 			destroyQueue.Clear();
 			Resources.registered.Clear();
 			Physics.Reset();
@@ -62,16 +60,16 @@ namespace UnityEngine
 			Time.frameCount++;
 			StartPending();
 			Time.inFixedTimeStep = true;
-			ForEachRunning(m => Call(m, "FixedUpdate", null, false));
+			ForEachRunning(m => Call(m, "FixedUpdate", null));
 			Physics.Simulate(seconds);
 			Time.inFixedTimeStep = false;
 			StartPending();
-			ForEachRunning(m => Call(m, "Update", null, false));
+			ForEachRunning(m => Call(m, "Update", null));
 			RunTimers();
 			foreach (MonoBehaviour m in Running().ToList())
 				foreach (Coroutine c in m.coroutines.ToList())
 					if (!m.destroyed && m.gameObject.activeInHierarchy && c.resumedFrame != Time.frameCount) c.Advance();
-			ForEachRunning(m => Call(m, "LateUpdate", null, false));
+			ForEachRunning(m => Call(m, "LateUpdate", null));
 			Audio.Advance(seconds);
 			DestroyDue();
 			Input.EndFrame();
@@ -101,7 +99,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour m in Running().Where(m => !m.started).ToList())
 			{
 				m.started = true;
-				Call(m, "Start", null, false);
+				Call(m, "Start", null);
 			}
 		}
 		static void RunTimers()
@@ -111,16 +109,11 @@ namespace UnityEngine
 				{
 					if (m.destroyed || t.due > Time.time || !m.invokes.Contains(t)) continue;
 					if (t.repeat < 0) m.invokes.Remove(t); else t.due += Math.Max(t.repeat, 1e-4f);
-					if (m.gameObject.activeInHierarchy || t.repeat < 0) Call(m, t.method, null, true);
+					if (m.gameObject.activeInHierarchy || t.repeat < 0) Call(m, t.method, null);
 				}
 		}
 
 		internal static void Register(GameObject g) { scene.Add(g); }
-		internal static void KeepOnLoad(Object o)
-		{
-			GameObject g = o is Component c ? c.gameObject : o as GameObject;
-			if (g != null) kept.Add(g);
-		}
 
 		internal static void Added(Component c)
 		{
@@ -137,8 +130,8 @@ namespace UnityEngine
 		static void WakeOne(MonoBehaviour m)
 		{
 			m.awoken = true;
-			Call(m, "Awake", null, false);
-			if (m.enabled && !m.destroyed && m.gameObject.activeInHierarchy) Call(m, "OnEnable", null, false);
+			Call(m, "Awake", null);
+			if (m.enabled && !m.destroyed && m.gameObject.activeInHierarchy) Call(m, "OnEnable", null);
 		}
 
 		internal static List<KeyValuePair<GameObject, bool>> ActiveStates(GameObject root)
@@ -156,11 +149,11 @@ namespace UnityEngine
 				if (now == pair.Value) continue;
 				foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().ToList())
 				{
-					if (now) { if (!m.awoken) WakeOne(m); else if (m.enabled) Call(m, "OnEnable", null, false); }
+					if (now) { if (!m.awoken) WakeOne(m); else if (m.enabled) Call(m, "OnEnable", null); }
 					else if (m.awoken)
 					{
 						m.StopAllCoroutines();
-						if (m.enabled) Call(m, "OnDisable", null, false);
+						if (m.enabled) Call(m, "OnDisable", null);
 					}
 				}
 			}
@@ -200,8 +193,8 @@ namespace UnityEngine
 			{
 				m.StopAllCoroutines();
 				m.invokes.Clear();
-				if (wasActive && m.enabled) Call(m, "OnDisable", null, false);
-				if (wasActive || m.started) Call(m, "OnDestroy", null, false);
+				if (wasActive && m.enabled) Call(m, "OnDisable", null);
+				if (wasActive || m.started) Call(m, "OnDestroy", null);
 			}
 			c.destroyed = true;
 		}
@@ -217,7 +210,7 @@ namespace UnityEngine
 
 		/// <summary>Calls a script's message, private or public, with its argument where it takes one;
 		/// a message returning IEnumerator runs as a coroutine.</summary>
-		internal static bool Call(MonoBehaviour m, string name, object arg, bool withArg)
+		internal static bool Call(MonoBehaviour m, string name, object arg)
 		{
 			MethodInfo mi = FindMethod(m.GetType(), name);
 			if (mi == null) return false;

@@ -43,7 +43,8 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
 		public static void Destroy(Object o) { Destroy(o, 0); }
 		public static void Destroy(Object o, float t) { if (o) Engine.QueueDestroy(o, t); }
-		public static void DontDestroyOnLoad(Object o) { Engine.KeepOnLoad(o); }
+		/// <summary>The host loads one scene, so every object already lives until it unloads.</summary>
+		public static void DontDestroyOnLoad(Object o) { }
 		/// <summary>The array's element type is the one asked for, so callers may cast it.</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
@@ -130,7 +131,7 @@ namespace UnityEngine
 		{
 			bool received = false;
 			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour m && !c.destroyed) received |= Engine.Call(m, methodName, value, true);
+				if (c is MonoBehaviour m && !c.destroyed) received |= Engine.Call(m, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				throw new MissingMethodException("SendMessage " + methodName + " has no receiver on " + name);
 		}
@@ -202,7 +203,7 @@ namespace UnityEngine
 			{
 				if (isEnabled == value) return;
 				isEnabled = value;
-				if (this is MonoBehaviour m && m.awoken && gameObject.activeInHierarchy) Engine.Call(m, value ? "OnEnable" : "OnDisable", null, false);
+				if (this is MonoBehaviour m && m.awoken && gameObject.activeInHierarchy) Engine.Call(m, value ? "OnEnable" : "OnDisable", null);
 			}
 		}
 		internal void SetEnabledQuietly(bool value) { isEnabled = value; }
