@@ -1,13 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// A coin pickup. Pickup counts the coin and plays its sound; a coin also tells the coin streak
-/// and the coin mission when the gull takes it.
+/// A coin pickup. Pickup counts the coin, plays its sound and tells the coin mission; a coin also
+/// tells the coin streak when the gull takes it.
 /// </summary>
 public class Coin : Pickup {
 
 	private Scores scoreKeeper;
-	private Missions gameMissions;
 
 	protected override void Awake () {
 		base.Awake();
@@ -16,24 +15,14 @@ public class Coin : Pickup {
 		if(temp != null) {
 			scoreKeeper = temp.GetComponent<Scores>();
 		}
-
-		temp = GameObject.Find("Missions");
-		if(temp != null) {
-			gameMissions = temp.GetComponent<Missions>();
-		}
 	}
 
 	public override void OnTriggerEnter (Collider other) {
 		base.OnTriggerEnter(other);
 
-		if(other.gameObject.CompareTag("seagull")) {
-			// Streak and mission go by the object's name, e.g. "coin(Clone)".
-			if(scoreKeeper != null) {
-				scoreKeeper.AddStreak(gameObject.name);
-			}
-			if(gameMissions != null) {
-				gameMissions.CollectionMissions(gameObject.name);
-			}
+		// The streak goes by the object's name, e.g. "coin(Clone)".
+		if(other.gameObject.CompareTag("seagull") && scoreKeeper != null) {
+			scoreKeeper.AddStreak(gameObject.name);
 		}
 	}
 }

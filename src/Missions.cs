@@ -354,10 +354,9 @@ public class Missions : MonoBehaviour
 	/// <param name="distance">Distance.</param>
 	public void DistanceMissions(int distance)
 	{
-		// The daily challenge gets the running total plus this step, read before the total is
-		// updated below. For example, 2000 already travelled plus 50 gives a value of 2050.
+		// The daily challenge gets this step's distance alone; it keeps the total itself.
 		if (!dailychallenge.IsCurrentMissionComplete) {
-			IncrementDailyChallenge ("Travel 15000 metres (in total)", this.distanceTravelled + distance);
+			IncrementDailyChallenge ("Travel 15000 metres (in total)", distance);
 		}
 		bool distanceMission = false;
 		// Counting happens only while mission one is a Travel mission and not yet complete.
@@ -1021,8 +1020,10 @@ public class Missions : MonoBehaviour
 			return "Shoot "+ theAmount +" Pigeons \n Mission Complete!";
 		case MissionType.ShootCrow:
 			return "Shoot "+ theAmount +" Crows \n Mission Complete!";
-		// Types with no entry here, such as Travel, Score and DodgeMissile, give a single blank
-		// space.
+		case MissionType.DodgeMissile:
+			return "Dodge "+ theAmount +" Missiles \n Mission Complete!";
+		// Types with no entry here, such as Travel and Score, have their own banners and give a
+		// single blank space.
 		default:
 			//shouldn't be called
 			return " ";

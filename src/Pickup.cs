@@ -16,6 +16,7 @@ public class Pickup : MonoBehaviour {
 	
 	private Scores scoreKeeper;
 	private GameController gameController;
+	private Missions gameMissions;
 	
 	private Vector3 startPos;
 	private Vector3 endPos;
@@ -52,6 +53,11 @@ public class Pickup : MonoBehaviour {
 		temp = GameObject.FindGameObjectWithTag("GameController");
 		if(temp != null) {
 			gameController = temp.GetComponent<GameController>();
+		}
+		
+		temp = GameObject.Find("Missions");
+		if(temp != null) {
+			gameMissions = temp.GetComponent<Missions>();
 		}
 		
 		audioController = AudioController.instance;
@@ -196,6 +202,11 @@ public class Pickup : MonoBehaviour {
 			
 			if(scoreKeeper != null && pointsWorth != 0) {
 				scoreKeeper.AddToCurrentScore(pointsWorth, Scores.PointType.Pickup);
+			}
+			
+			// The collection missions go by the object's name, e.g. "coin(Clone)" or "Burger".
+			if(gameMissions != null) {
+				gameMissions.CollectionMissions(gameObject.name);
 			}
 		}
 	}

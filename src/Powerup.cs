@@ -22,6 +22,7 @@ public class Powerup : MonoBehaviour {
 
 	void Awake(){
 		controller = GameObject.FindGameObjectWithTag ("GameController").GetComponent<GameController> ();
+		powerupMissions = GameObject.Find("Missions").GetComponent<Missions>();
 	}
 
 	// Use this for initialization
@@ -49,6 +50,7 @@ public class Powerup : MonoBehaviour {
 			{
 				player = collider.GetComponent<GullBehaviour> ();
 				player.ActivePowerup = (int)powerupType;
+				powerupMissions.PowerupStreak(gameObject.name);
 				int powerLevel = PlayerPrefs.GetInt ("PowerupLevel_"+player.ActivePowerup);
 				// Duration grows by 20 per upgrade level; level 0 gives 99.9, level 3 gives 159.9.
 				controller.PowerupTime = 99.9f + (20*powerLevel);

@@ -246,6 +246,7 @@ public class Scores : MonoBehaviour
 				CurrentScore = (currentScore + timeScore);
 
 				missions.ScoreMissions(CurrentScore, timeScore);
+				missions.DistanceMissions((int)scoreStep);
 				
 				CheckHighScore();
 

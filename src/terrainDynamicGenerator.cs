@@ -519,10 +519,9 @@ public class terrainDynamicGenerator : MonoBehaviour {
                 {
                     byte rndN;
                     GameObject aux = null;
-                    // The junction index is drawn from terrainPrefabs.Length, not
-                    // terrainJunctionPrefabs.Length. It only finds a pooled object when a junction
-                    // with that number exists. Otherwise the branch falls back to a straight.
-                    rndN = (byte)Mathf.Round(Random.value * (terrainPrefabs.Length - 1));                    
+                    // The junction index is drawn from terrainJunctionPrefabs.Length. A null
+                    // lookup falls back to a straight.
+                    rndN = (byte)Mathf.Round(Random.value * (terrainJunctionPrefabs.Length - 1));                    
                     rndN++;
                     aux = findOnPool("Road_Junction" + rndN + "(Clone)", queue);
                     if (aux == null)
@@ -554,9 +553,9 @@ public class terrainDynamicGenerator : MonoBehaviour {
                 //offset start
                 if (prescriptedNext == 5)
                 {
-                    // The index range comes from terrainPrefabs.Length. A null lookup falls back
-                    // to a straight.
-                    byte rndN = (byte)Mathf.Round(Random.value * (terrainPrefabs.Length - 1));
+                    // The index range comes from terrainOffsetStartPrefabs.Length. A null lookup
+                    // falls back to a straight.
+                    byte rndN = (byte)Mathf.Round(Random.value * (terrainOffsetStartPrefabs.Length - 1));
                     rndN++;
                     GameObject aux = findOnPool("Road_OffsetStart" + rndN + "(Clone)", queue);
 
@@ -591,7 +590,7 @@ public class terrainDynamicGenerator : MonoBehaviour {
                 //offset ends
                 if (prescriptedNext == 6)
                 {
-                    byte rndN = (byte)Mathf.Round(Random.value * (terrainPrefabs.Length - 1));
+                    byte rndN = (byte)Mathf.Round(Random.value * (terrainOffsetEndsPrefabs.Length - 1));
                     rndN++;
                     GameObject aux = findOnPool("Road_OffsetEnd" + rndN + "(Clone)", queue);
                     if (aux == null)

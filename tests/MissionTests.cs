@@ -106,7 +106,7 @@ public class MissionTests : EngineTest
 	[Fact]
 	public void EventsCountOnlyForTheirOwnMissionType()
 	{
-		Flight(daily: Other, one: "Travel 3000", two: "Burger 4", three: "ShootTimmy 2");
+		Flight(daily: "Travel 15000 metres (in total)", one: "Travel 3000", two: "Burger 4", three: "ShootTimmy 2");
 		M.DistanceMissions(1200);
 		Assert.Equal(0.4f, P.pauseProgressOne.fillAmount, 4);
 		M.ScoreMissions(2000, 2000);
@@ -129,6 +129,10 @@ public class MissionTests : EngineTest
 		Assert.Equal("missionbar1", P.pauseProgressThree.spriteName);
 		Assert.Equal(0, Chimes);
 		Assert.Equal(0, PlayerPrefs.GetInt("Experience"));
+
+		// The travel challenge adds each distance once.
+		M.DistanceMissions(300);
+		Assert.Equal(1500, PlayerPrefs.GetInt("DailyChallengeValue"));
 	}
 
 	[Fact]
@@ -221,6 +225,7 @@ public class MissionTests : EngineTest
 		Flight(daily: Other);
 		Assert.Equal(new[] { "Dodge 4 Missiles", "Collect 80 Coins", "Shoot Francis 2 times" }, Texts());
 		Repeat(4, () => M.DodgeMissiles("Missile"));
+		Assert.Equal("Dodge 4 Missiles \n Mission Complete!", Hud("Mission/Mission_Label").text);
 		Repeat(80, () => M.CollectionMissions("coin(Clone)"));
 		Repeat(2, () => M.ShootNPCs("Teen"));
 		Assert.Equal("Shoot Timmy 2 times", P.pauseThree.text);

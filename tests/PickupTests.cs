@@ -16,10 +16,13 @@ public class PickupTests : EngineTest
 	static Scores Keeper { get { return GameScene.ScoreKeeper; } }
 
 	/// <summary>The game scene after its first frame (of the flight when started), the gull moved
-	/// off the street unless asked.</summary>
+	/// off the street unless asked, with the burger daily challenge.</summary>
 	static void Scene(bool offStreet = true, bool start = false)
 	{
+		Engine.BeginLoad();
 		GameScene.Build();
+		GameScene.Daily.challenges = new[] { "Collect 15 burgers (in total)" };
+		Engine.EndLoad();
 		if (start) Controller.SendMessage("StartGame");
 		Engine.Step(frame);
 		if (offStreet) Gull.transform.position = new Vector3(300, 1.5f, 0);
@@ -90,6 +93,8 @@ public class PickupTests : EngineTest
 		Assert.Equal(speed, Gull.gullSpeed);
 		Assert.Equal(coins, Controller.CurrentCoins);
 		Assert.Equal(new[] { sound }, Played());
+		// Only the burger counts for the burger challenge.
+		Assert.Equal(type == Pickup.Pickups.Burger ? 1 : 0, PlayerPrefs.GetInt("DailyChallengeValue"));
 		// Its points come after the multiplier has risen; it cannot be taken twice.
 		Assert.Equal(5 * multiplier, Keeper.CurrentScore);
 		Assert.False(item.collider.enabled);

@@ -14,12 +14,16 @@ public class PowerupTests : EngineTest
 	static GullBehaviour Gull { get { return GameScene.Gull; } }
 	static GameController Controller { get { return GameScene.Controller; } }
 
-	/// <summary>The game scene after its first frame, with the power-up levels saved.</summary>
+	/// <summary>The game scene after its first frame, with the power-up levels saved and the
+	/// power-up daily challenge.</summary>
 	static void Scene(int rapidLevel = 0, int screechLevel = 0)
 	{
 		PlayerPrefs.SetInt("PowerupLevel_1", rapidLevel);
 		PlayerPrefs.SetInt("PowerupLevel_2", screechLevel);
+		Engine.BeginLoad();
 		GameScene.Build();
+		GameScene.Daily.challenges = new[] { "Use 5 powerups (in total)" };
+		Engine.EndLoad();
 		Engine.Step(frame);
 	}
 
@@ -71,6 +75,7 @@ public class PowerupTests : EngineTest
 		Assert.True(Gull.GetComponent<RapidFire>().Enabled);
 		Assert.Equal(139.9f, Controller.PowerupTime, 3);
 		Assert.Contains("ScreamPickup", Played());
+		Assert.Equal(1, PlayerPrefs.GetInt("DailyChallengeValue"));
 
 		// The people and the car ahead within 50 are locked; one shot each, homing, for 20.
 		GameObject[] locked = Gull.GetComponent<RapidFire>().crosshairs.Where(c => c.transform.parent).Select(c => c.transform.parent.gameObject).Distinct().ToArray();
@@ -99,6 +104,7 @@ public class PowerupTests : EngineTest
 		Assert.True(p.activeSelf);
 		Assert.Equal(1, Gull.ActivePowerup);
 		Assert.Equal(50, Controller.PowerupTime);
+		Assert.Equal(0, PlayerPrefs.GetInt("DailyChallengeValue"));
 
 		// Another object does not take it, even in the window.
 		Controller.PowerupTime = 1;

@@ -100,6 +100,22 @@ public class RoadTests : EngineTest
 	}
 
 	[Fact]
+	public void ScriptedJunctionAndOffsetsKeepTheirKindBesideMoreStraights()
+	{
+		// Six straights, one junction and one offset of each end.
+		Engine.BeginLoad();
+		RoadScene.Build();
+		GameObject straight = Generator.terrainPrefabs[0];
+		Generator.terrainPrefabs = Enumerable.Range(1, 6).Select(n => n == 1 ? straight : Engine.Prefab(Object.Instantiate(straight))).ToArray();
+		for (int n = 2; n <= 6; n++) Generator.terrainPrefabs[n - 1].name = "Road_Straight" + n;
+		Engine.EndLoad();
+		for (int i = 0; i < 8; i++) Engine.Step(frame);
+
+		// Each is drawn from its own prefabs, so none falls back to a straight.
+		Assert.Equal(new[] { "OffsetStart", "Junction", "OffsetEnd" }, Queue.Skip(3).Take(3).Select(Kind));
+	}
+
+	[Fact]
 	public void ScriptUsedUpGivesRandomPieces()
 	{
 		RoadScene.Build();

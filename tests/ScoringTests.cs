@@ -44,7 +44,10 @@ public class ScoringTests : EngineTest
 	[Fact]
 	public void TimeScoreComesWithDistanceOnlyInFlight()
 	{
+		Engine.BeginLoad();
 		GameScene.Build();
+		GameScene.Daily.challenges = new[] { "Travel 15000 metres (in total)" };
+		Engine.EndLoad();
 		Transform gull = GameScene.Gull.transform;
 		gull.position = new Vector3(20, 1.5f, 0);   // off the coin line
 		GameScene.Gull.gullSpeed = 20;
@@ -65,6 +68,8 @@ public class ScoringTests : EngineTest
 		Assert.Equal(200, scores.CurrentScore);
 		Engine.Run(0.2f);
 		Assert.Equal(300, scores.CurrentScore);
+		// Each step is 20 metres for the travel challenge.
+		Assert.Equal(60, PlayerPrefs.GetInt("DailyChallengeValue"));
 
 		GameScene.Controller.isGameOver = true;
 		GameScene.Gull.gullSpeed = 40;
