@@ -20,13 +20,11 @@ public class AudioController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays the effect's clip on this object's AudioSource; nothing plays with sound off.
+	/// Plays the effect's clip on this object's AudioSource; callers that follow the sound setting
+	/// check it themselves.
 	/// </summary>
 	public void playSoundEffect(SoundEffects effect)
 	{
-		if (SoundController.SoundEnabled)
-		{
-			audio.PlayOneShot(soundEffects[(int)effect]);
-		}
+		audio.PlayOneShot(soundEffects[(int)effect]);
 	}
 }

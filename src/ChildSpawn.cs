@@ -19,9 +19,11 @@ public class ChildSpawn : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Back under its group, at its start place, active as it began.
+	/// Back under its group, at its start place, active as it began. A child that never woke (hidden
+	/// in the module) is still as it began and stays where it is.
 	/// </summary>
 	public void Spawn () {
+		if (startParent == null) return;
 		transform.parent = startParent;
 		transform.localPosition = startPosition;
 		transform.localRotation = startRotation;

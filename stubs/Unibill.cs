@@ -27,8 +27,8 @@ public class PurchasableItem
 }
 
 /// <summary>
-/// The billing front. Purchase counts are kept in PlayerPrefs, as a store's purchase history
-/// survives a restart.
+/// The billing front. Purchase counts are kept in its own memory, apart from the game's
+/// preferences, so no saved setting stands for a payment.
 /// </summary>
 public static class Unibiller
 {
@@ -41,45 +41,25 @@ public static class Unibiller
 	public static event Action<PurchasableItem> onPurchaseCancelled;
 #pragma warning restore CS0067
 
-	/// <summary>The products of the game's shop.</summary>
-	static readonly List<PurchasableItem> items = new List<PurchasableItem>
-	{
-		new PurchasableItem("com.telnenor.gts.100coins"),
-		new PurchasableItem("com.telnenor.gts.250coins"),
-		new PurchasableItem("com.telnenor.gts.500coins"),
-		new PurchasableItem("com.telnenor.gts.1000coins"),
-		new PurchasableItem("com.telnenor.gts.2000coins"),
-		new PurchasableItem("com.telnenor.gts.removeads"),
-	};
-
-	const string CountKey = "Unibill.PurchaseCount.";
+	static readonly Dictionary<string, int> purchaseCounts = new Dictionary<string, int>();
 
 	/// <summary>
-	/// Adds any products given at run time to the shop's and raises onBillerReady.
+	/// Raises onBillerReady; the products given at run time are not needed here.
 	/// </summary>
 	public static void Initialise(List<PurchasableItem> runtimeProducts)
 	{
-		if (runtimeProducts != null)
-			items.AddRange(runtimeProducts);
 		if (onBillerReady != null)
 			onBillerReady(UnibillState.SUCCESS);
 	}
 
 	/// <summary>
-	/// Asks for a purchase. Nothing is paid here, so a known product is answered with
-	/// onPurchaseFailed.
+	/// Asks for a purchase. Nothing is paid here, so it is answered with onPurchaseFailed.
 	/// </summary>
 	public static void initiatePurchase(string purchasableId, string developerPayload)
 	{
-		PurchasableItem item = Find(purchasableId);
-		if (item == null)
-		{
-			Debug.Log("Unibiller: unknown product " + purchasableId);
-			return;
-		}
 		Debug.Log("Unibiller: purchase of " + purchasableId + " not paid");
 		if (onPurchaseFailed != null)
-			onPurchaseFailed(item);
+			onPurchaseFailed(new PurchasableItem(purchasableId));
 	}
 
 	/// <summary>
@@ -87,7 +67,8 @@ public static class Unibiller
 	/// </summary>
 	public static int GetPurchaseCount(string purchasableId)
 	{
-		return PlayerPrefs.GetInt(CountKey + purchasableId, 0);
+		int count;
+		return purchaseCounts.TryGetValue(purchasableId, out count) ? count : 0;
 	}
 
 	/// <summary>
@@ -96,14 +77,8 @@ public static class Unibiller
 	/// </summary>
 	public static void CompletePurchaseForTest(string purchasableId)
 	{
-		PurchasableItem item = Find(purchasableId) ?? new PurchasableItem(purchasableId);
-		PlayerPrefs.SetInt(CountKey + purchasableId, GetPurchaseCount(purchasableId) + 1);
+		purchaseCounts[purchasableId] = GetPurchaseCount(purchasableId) + 1;
 		if (onPurchaseComplete != null)
-			onPurchaseComplete(item);
-	}
-
-	static PurchasableItem Find(string id)
-	{
-		return items.Find(i => i.Id == id);
+			onPurchaseComplete(new PurchasableItem(purchasableId));
 	}
 }

@@ -291,12 +291,19 @@ namespace UnityEngine
 		public void Stop() { foreach (AnimationState s in states.Values) { s.enabled = false; s.time = 0; } queued.Clear(); }
 		public void Stop(string name) { if (states.TryGetValue(name, out AnimationState s)) { s.enabled = false; s.time = 0; } }
 
-		void Update()
+		/// <summary>The frame loop's step after Update: enabled animations of active objects move on.</summary>
+		internal static void Advance(float dt)
+		{
+			foreach (Animation a in Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Animation>()).ToList())
+				if (a.enabled) a.Step(dt);
+		}
+
+		void Step(float dt)
 		{
 			foreach (AnimationState s in states.Values.ToList())
 			{
 				if (!s.enabled) continue;
-				s.time += Time.deltaTime * s.speed;
+				s.time += dt * s.speed;
 				if (s.time < s.length || s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.PingPong || s.wrapMode == WrapMode.ClampForever) continue;
 				s.enabled = false;
 				if (queued.Count > 0) Play(queued.Dequeue());

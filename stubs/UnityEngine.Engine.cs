@@ -1,8 +1,9 @@
 // Stand-in for the game engine's player loop (UnityEngine). A host (the example, a test) builds a scene
 // between BeginLoad and EndLoad, then drives the frame loop with Step; the engine calls the scripts'
 // messages in the engine's order: Awake and OnEnable when a component first becomes active, Start
-// before its first Update, FixedUpdate, the physics messages, Update, Invoke timers, coroutines,
-// LateUpdate, then the objects destroyed during the frame get OnDisable and OnDestroy.
+// before its first Update, FixedUpdate, the physics messages, Update, Invoke timers, coroutines, the
+// legacy animations, LateUpdate, then the objects destroyed during the frame get OnDisable and
+// OnDestroy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -69,6 +70,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour m in Running().ToList())
 				foreach (Coroutine c in m.coroutines.ToList())
 					if (!m.destroyed && m.gameObject.activeInHierarchy && c.resumedFrame != Time.frameCount) c.Advance();
+			Animation.Advance(seconds);
 			ForEachRunning(m => Call(m, "LateUpdate", null));
 			Audio.Advance(seconds);
 			DestroyDue();
@@ -449,8 +451,9 @@ namespace UnityEngine
 			ip = address;
 			reply = new System.Net.NetworkInformation.Ping().SendPingAsync(host, 1000);
 		}
-		/// <summary>An answer arrives a frame later at the soonest, as over a network.</summary>
-		public bool isDone { get { return Time.frameCount > sentFrame && reply.IsCompleted; } }
+		/// <summary>An answer arrives a frame later at the soonest, as over a network; a ping that
+		/// failed or timed out has no answer and stays not done.</summary>
+		public bool isDone { get { return Time.frameCount > sentFrame && time >= 0; } }
 		/// <summary>The round trip in milliseconds, or -1 while unanswered or failed.</summary>
 		public int time
 		{

@@ -127,18 +127,18 @@ public class AudioTests : EngineTest
 	}
 
 	[Fact]
-	public void EffectsSilentWithSoundOff()
+	public void ResetSoundFollowsTheSettingMuteSoundPlaysRegardless()
 	{
 		GameScene.Build();
 		GameObject reset = MenuKit.Add<ResetScore>("Reset", MenuKit.Anchor).gameObject;
-		GameObject slide = MenuKit.Add<ScreenIn>("In", MenuKit.Anchor).gameObject;
+		GameObject mute = MenuKit.Add<MusicMute>("Mute", MenuKit.Anchor).gameObject;
 		Engine.Step(1f / 60);
 		SoundController.SoundEnabled = false;
 		reset.SendMessage("OnClick");
-		slide.SendMessage("OnClick");
-		Assert.Empty(MenuKit.Sounds());
+		mute.SendMessage("OnClick");
+		Assert.Equal(new[] { "MusicMute" }, MenuKit.Sounds());
 		SoundController.SoundEnabled = true;
 		reset.SendMessage("OnClick");
-		Assert.Equal(new[] { "ResetButtonSound" }, MenuKit.Sounds());
+		Assert.Equal(new[] { "MusicMute", "ResetButtonSound" }, MenuKit.Sounds());
 	}
 }

@@ -39,6 +39,8 @@ public class EnemyTests : EngineTest
 		EnemyBullet[] bombs = Object.FindObjectsOfType<EnemyBullet>();
 		Assert.Equal(3, bombs.Length);
 		Assert.All(bombs, b => Assert.True(b.transform.position.y < 1.5f));
+		// Each pigeon's flap, started at a random point, runs out and starts again.
+		Assert.All(Group.GetComponentsInChildren<Pigeon>(), p => Assert.True(p.animation.started.Count(n => n == "Flap") > 1));
 	}
 
 	[Fact]
@@ -326,6 +328,11 @@ public class EnemyTests : EngineTest
 		Assert.Equal("Attack", mesh.started.Last());
 		Assert.Equal(2, mesh["Attack"].speed);
 		Assert.Equal("KidVoice", kid.audio.played.Last().name);
+		// At double speed the attack is over in half a second, and the idle queued behind it plays.
+		Engine.Run(0.45f);
+		Assert.Equal("Attack", mesh.started.Last());
+		Engine.Run(0.1f);
+		Assert.Equal("Idle", mesh.started.Last());
 		Vector3[] at = { kid.transform.position, hobo.transform.position, teen.transform.position };
 		for (int i = 0; i < 16; i++) Engine.Step(1);
 		Assert.Equal(at.Take(2), new[] { kid.transform.position, hobo.transform.position });

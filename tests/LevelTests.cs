@@ -90,6 +90,8 @@ public class LevelTests : EngineTest
 	{
 		GameScene.Build();
 		GameScene.Gull.gullSpeed = 0;
+		// A coin hidden in the modules as they are made.
+		foreach (GameObject m in Object.FindObjectOfType<ModuleSpawner>().easyModules) m.transform.Find("Coins").GetChild(1).gameObject.SetActive(false);
 		Engine.Step(1f / 60);
 		Assert.Equal(new[] { 40f, 110f }, Level.Cast<Transform>().Select(t => t.position.z));
 		// The camera starts at z -8 and a module spawns once it has moved the last length (70).
@@ -101,7 +103,8 @@ public class LevelTests : EngineTest
 		Assert.Contains(third.name, new[] { "Town_A(Clone)", "Town_B(Clone)" });
 
 		// Picked-up coins and moved cars come back when the module returns to its pool.
-		Transform coin = third.Find("Coins").GetChild(0), car = third.Find("Vehicles/Car");
+		Transform coin = third.Find("Coins").GetChild(0), hidden = third.Find("Coins").GetChild(1), car = third.Find("Vehicles/Car");
+		Vector3 hiddenAt = hidden.localPosition;
 		coin.gameObject.SetActive(false);
 		car.parent = null;
 		car.position = Vector3.zero;
@@ -109,6 +112,9 @@ public class LevelTests : EngineTest
 		Assert.False(third.gameObject.activeSelf);
 		Assert.Equal(PoolManager.Pools["Modules"].transform, third.parent);
 		Assert.True(coin.gameObject.activeSelf);
+		Assert.Equal(third.Find("Coins"), hidden.parent);
+		Assert.Equal(hiddenAt, hidden.localPosition);
+		Assert.False(hidden.gameObject.activeSelf);
 		Assert.Equal(third.Find("Vehicles"), car.parent);
 		Assert.Equal(new Vector3(5, 0, 10), car.localPosition);
 	}

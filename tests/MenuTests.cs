@@ -287,6 +287,21 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
+	public void OnlineButtonsStayHiddenWhenNoPingAnswers()
+	{
+		GameScene.Build();
+		Engine.Step(1f / 60);
+		ScoreScreen board = MenuKit.ScoresMenu();
+		string host = Ping.host;
+		// A name over 255 characters, which no resolver takes: the ping fails at once, sending nothing.
+		Ping.host = new string('x', 256);
+		try { board.transform.parent.gameObject.SetActive(true); }
+		finally { Ping.host = host; }
+		MenuKit.Run(6);
+		Assert.False(board.localButton.activeSelf || board.signInButton.activeSelf);
+	}
+
+	[Fact]
 	public void ReviewOpensRatingPage()
 	{
 		GameScene.Build();

@@ -40,14 +40,15 @@ public class StoreTests : EngineTest
 
 	/// <summary>
 	/// The built scene with the shop: a panel, its grid of five coin packs and the remove-ads item,
-	/// each with its buy button, and the store on the panel. The billing events start empty and
-	/// the store subscribes once, as on a fresh launch.
+	/// each with its buy button, and the store on the panel. The billing events and purchase counts
+	/// start empty and the store subscribes once, as on a fresh install.
 	/// </summary>
 	UnibillInAppPurchases Shop(params string[] completedBefore)
 	{
 		UnibillInAppPurchases.once = true;
 		foreach (FieldInfo f in typeof(Unibiller).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+			else if (f.GetValue(null) is Dictionary<string, int> counts) counts.Clear();
 		foreach (string id in completedBefore) Unibiller.CompletePurchaseForTest(id);
 		Unibiller.onPurchaseFailed += item => asked.Add(item.Id);
 		GameScene.Build();
@@ -160,9 +161,13 @@ public class StoreTests : EngineTest
 	public void CompletedRemoveAdsDropsItemKeepsCoins()
 	{
 		PlayerPrefs.SetInt("TotalCoins", 7);
+		// A count written into the preferences by hand is no purchase.
+		PlayerPrefs.SetInt("Unibill.PurchaseCount." + Product + "removeads", 1);
 		UnibillInAppPurchases store = Shop();
 		GameObject item = store.removeAds;
 		Transform grid = item.transform.parent;
+		Assert.Equal(0, PlayerPrefs.GetInt("RemoveAds"));
+		Assert.Equal(6, grid.childCount);
 		Unibiller.CompletePurchaseForTest(Product + "removeads");
 		Assert.Equal(1, PlayerPrefs.GetInt("RemoveAds"));
 		Assert.Equal(5, grid.childCount);
