@@ -117,7 +117,7 @@ public class MissileSpawner : MonoBehaviour {
 				missileObjects [i].SendMessage ("Reset");
 
 				//Make sure another of the missiles don't spawn
-				i = 10;
+				break;
 			}
 		}
 	}

@@ -85,9 +85,7 @@ public class MusicControl : MonoBehaviour {
 				}//END IF
 			}// END IF
 		}//END IF
-		// This sets the game-music flag, not gameOverPlaying, so ResumeMusic reads the game-over
-		// state from PauseMusic only.
-		this.gameMusicPlaying = play;
+		this.gameOverPlaying = play;
 	}//END playGameOverAudio()
 
 

@@ -273,9 +273,8 @@ public class NPCBehaviour : MonoBehaviour {
 		
 		Destination.z += Random.Range(-10,10);
 		
-		// The vector points from the destination back to the pedestrian, so the ray is cast away
-		// from the destination.
-		Vector3 dist = (myTransform.position - Destination);
+		// The ray is cast from the pedestrian toward the destination.
+		Vector3 dist = (Destination - myTransform.position);
 		float Depth = dist.magnitude;
 		
 		dist.Normalize();
@@ -295,10 +294,9 @@ public class NPCBehaviour : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Parameter is a Vector2, so the player's z is dropped and the pedestrian looks toward z = 0
-	/// at its own height.
+	/// The pedestrian looks toward the player at its own height.
 	/// </summary>
-	void CollideWithPlayer(Vector2 PlayerPos) {
+	void CollideWithPlayer(Vector3 PlayerPos) {
 		
 		if(mesh.animation != null) {
 			mesh.animation.Play("Attack");

@@ -187,7 +187,7 @@ public class Pigeon : MonoBehaviour {
 				
 				//Checks if target is blocked, or if bird should stop chasing because
 				//it has passed beneath it.
-				bool blocked = Physics.Raycast(myTransform.position, playerMesh.position, out hit, myTransform.position.z - playerMesh.position.z, 1 << 12);
+				bool blocked = Physics.Raycast(myTransform.position, playerMesh.position - myTransform.position, out hit, myTransform.position.z - playerMesh.position.z, 1 << 12);
 				
 				if(!blocked) {
 					Quaternion targetRotation = Quaternion.LookRotation(playerMesh.position - myTransform.position);
@@ -251,7 +251,7 @@ public class Pigeon : MonoBehaviour {
 				myAudio.PlayOneShot(impact);
 			}
 			
-			other.GetComponent<PlayerBullet>().Impact(other.gameObject);
+			other.GetComponent<PlayerBullet>().Impact(gameObject);
 		}
 		else if(other.collider.tag == "seagull") {
 			if(SoundController.SoundEnabled)
@@ -280,7 +280,7 @@ public class Pigeon : MonoBehaviour {
 	
 	void GetShot(){
 		birdGroupObject.SendMessage("decreaseLivingBirds", myTransform.position);
-		scoreKeeper.AddToCurrentScore(100, Scores.PointType.Shot);
+		scoreKeeper.AddToCurrentScore(pointsWorth, Scores.PointType.Shot);
 		scoreKeeper.birdoShot = true;
 		
 		shootEnemy = (GameObject.Find("Missions")).GetComponent<Missions>();

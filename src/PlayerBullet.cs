@@ -93,14 +93,15 @@ public class PlayerBullet : MonoBehaviour
     {
         if (target == null)
         {
-            // Ground-passing shots move by transform and never touch rigidbody velocity.
+            // Unguided shots fly along their rotation. Ground-passing shots move by transform and
+            // never touch rigidbody velocity.
             if (moveThroughGround)
             {
-                transform.position += Vector3.forward * speed * Time.deltaTime;
+                transform.position += transform.forward * speed * Time.deltaTime;
             }
             else
             {
-                rigidbody.velocity = Vector3.forward * speed;
+                rigidbody.velocity = transform.forward * speed;
             }
         }
         else

@@ -28,11 +28,11 @@ public class RapidFire : MonoBehaviour , IShooter, IPowerup
 	
 	public RapidFire()
 	{
-		powerupLevel = PlayerPrefs.GetInt("PowerupLevel_1");
 	}
 	
 	void Awake()
 	{
+		powerupLevel = PlayerPrefs.GetInt("PowerupLevel_1");
 		gameController =  GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
  		gull = gameController.player.GetComponent<GullBehaviour>();
 		lockOnTargets = new List<GameObject>();
@@ -163,11 +163,10 @@ public class RapidFire : MonoBehaviour , IShooter, IPowerup
 	private bool CheckForInput(ref Rect InputRegion)
 	{	
 		bool didHit = Input.GetKey(KeyCode.LeftControl);
-		// Each touch overwrites didHit. With any touches present, the last touch's position
-		// decides, overriding the key.
+		// The key or any touch inside the input region fires.
 		for(int i = 0; i < Input.touchCount; i++)
 		{
-			didHit = InputRegion.Contains(Input.touches[i].position);
+			didHit |= InputRegion.Contains(Input.touches[i].position);
 		}	
 		
 		return didHit;

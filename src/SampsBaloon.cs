@@ -53,8 +53,8 @@ public class SampsBaloon : MonoBehaviour {
 
 			transform.eulerAngles = new Vector3(transform.eulerAngles.x, Mathf.LerpAngle(transform.eulerAngles.y, rotateDestination, rotateSpeed*Time.deltaTime));
 
-			// Within 1 degree the turn snaps to the target and may flip again.
-			if(Mathf.DeltaAngle(transform.eulerAngles.y, rotateDestination)<=1)
+			// Within 1 degree either way the turn snaps to the target and may flip again.
+			if(Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.y, rotateDestination))<=1)
 			{
 				hasTurned = true;
 

@@ -111,8 +111,8 @@ public class ScoreFBController : MonoBehaviour
     	if (result != null)
     	{
         	// The "cancelled" key marks a dismissed dialog and "request" marks a sent one; a
-        	// response with neither is ignored.
-        	var responseObject = Json.Deserialize(result.Text) as Dictionary<string, object>;
+        	// response with neither, or one that is no JSON object, is ignored.
+        	var responseObject = Json.Deserialize(result.Text) as Dictionary<string, object> ?? new Dictionary<string, object>();
 			object obj = 0;
 			if (responseObject.TryGetValue ("cancelled", out obj))
 			{

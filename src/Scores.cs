@@ -495,6 +495,7 @@ public class Scores : MonoBehaviour
 		PlayerPrefs.DeleteKey("HighScoreNames");
 		PlayerPrefs.DeleteKey("highScore");
 		PlayerPrefs.Save();
+		highScore = 0;
 		
 		CreateNew();
 	}

@@ -64,7 +64,7 @@ public class Shooting : MonoBehaviour, IShooter
 					Fire(Origin, shootDirection, Inertia, Crosshair);
 					ammo--;
 					
-					if(ammo <= 0)
+					if(ammo < 1)
 						break;
 					
 				}
@@ -92,9 +92,7 @@ public class Shooting : MonoBehaviour, IShooter
 	{
 		get { return ammo; }
 		set { 
-			// Only values below maxAmmo are accepted, so this setter can never fill ammo
-			// completely.
-			if(value >= 0 && value < maxAmmo)
+			if(value >= 0 && value <= maxAmmo)
 				ammo = value; 
 		}
 	}
@@ -103,7 +101,7 @@ public class Shooting : MonoBehaviour, IShooter
 	{
 		get { return maxAmmo; }
 		set {
-			if(value >= 0 && value < maxAmmo)
+			if(value >= 0)
 				maxAmmo = value; 
 		}
 	}
@@ -122,6 +120,7 @@ public class Shooting : MonoBehaviour, IShooter
 			// Bullet spawn point is pushed 1.5 units forward along z from the origin.
 			Origin.z += 1.5f;
 			go.transform.position = Origin;
+			go.transform.rotation = ShootDirection;
 		}
 	}
 	
@@ -129,12 +128,12 @@ public class Shooting : MonoBehaviour, IShooter
 	{
 		bool didInput = false;
 		
-		// Only the last touch decides charging because each pass overwrites the flag.
+		// The key or any touch inside the input region charges.
 		bool charging = Input.GetKey(KeyCode.LeftShift);	
 		
 		for(int i = 0; i < Input.touchCount; i++)
 		{
-			charging = InputRegion.Contains(Input.touches[i].position);
+			charging |= InputRegion.Contains(Input.touches[i].position);
 		}
 		
 		if(charging){
@@ -161,7 +160,7 @@ public class Shooting : MonoBehaviour, IShooter
 		{
 			if(Input.touches[i].phase == TouchPhase.Ended)
 			{
-				didInput = InputRegion.Contains(Input.touches[i].position);
+				didInput |= InputRegion.Contains(Input.touches[i].position);
 			}
 		}
 

@@ -45,15 +45,17 @@ public class Shout : MonoBehaviour , IShooter, IPowerup
 
   public void Step ()
   {		
-	  // Any timer value under 1 is forced to 0, whether or not this power is enabled.
-	  if(isEnabled == true && gameController.PowerupTime > 1F)
+	  // Any timer value under 1 is forced to 0, whether or not this power is enabled; an enabled
+	  // power is switched off.
+	  if(isEnabled == true)
 	  {
-    bool powerup_active = gameController.PowerupTime > 0F;
+    bool powerup_active = gameController.PowerupTime >= 1F;
 		
 		  if(!powerup_active) 
 		  {
 		  isEnabled = false;
       UnityEngine.Object.Destroy(fx_shout);
+      gameController.PowerupTime = 0F;
 		  }
 	  }
 	  else if(gameController.PowerupTime < 1F)

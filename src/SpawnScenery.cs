@@ -124,8 +124,8 @@ public class SpawnScenery : MonoBehaviour {
                          break;
                      }
                      
-					if (!Spawn(layers[LayerIndex], sceneIndex, layers[LayerIndex].side))
-						break;
+					Spawn(layers[LayerIndex], sceneIndex, layers[LayerIndex].side);
+					break;
 				}
 			}
 		}

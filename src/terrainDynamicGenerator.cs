@@ -943,7 +943,7 @@ public class terrainDynamicGenerator : MonoBehaviour {
             else
             {
                 if(size<3)
-                buildingGO = getBuildingRecursively(ref l, size+1);
+                return getBuildingRecursively(ref l, size+1);
                 else
                 {  
                     return null;
@@ -1833,14 +1833,15 @@ public class terrainDynamicGenerator : MonoBehaviour {
     #endregion
 
     /// <summary>
-    /// Sends children tagged with tag back to the pool. They are detached while the parent's
-    /// children are being enumerated.
+    /// Sends children tagged with tag back to the pool. The children are walked from the last, so
+    /// detaching one does not skip the next.
     /// </summary>
     void freeChildsWithTag(Transform parent, string tag)
     {
         
-        foreach (Transform child in parent)
+        for (int i = parent.childCount - 1; i >= 0; i--)
         {
+            Transform child = parent.GetChild(i);
             if (child.gameObject.CompareTag(tag))
             {
                 child.gameObject.SetActive(false);
@@ -3053,17 +3054,25 @@ public class terrainDynamicGenerator : MonoBehaviour {
     /// </summary>
     void clearProvisionalSpawnsAndMerge()
     {
+        if (useBuildings)
+        {
         meshMergerSpawnProvisionalBuildingsLeft.clean();
         meshMergerSpawnProvisionalBuildingsRight.clean();
+        }
         meshMergerSpawnProvisional.clean();
 
         meshMergerSpawnProvisional.clearList();
+        if (useBuildings)
+        {
         meshMergerSpawnProvisionalBuildingsLeft.clearList();
         meshMergerSpawnProvisionalBuildingsRight.clearList();
+        }
 
         meshMergerSpawn.clearList();
         meshMergerSpawn.mergeListWithChilds(queue);
 
+        if (useBuildings)
+        {
         meshMergerSpawnBuildings.clearList();
 		
 		if (mergeAllBuildings || queue.Count < 10)
@@ -3075,6 +3084,7 @@ public class terrainDynamicGenerator : MonoBehaviour {
 			meshMergerSpawnBuildings.mergeListWithBuildings(queue.GetRange(0, 10));
 			
 		}
+        }
         if (useEnviromentObjects)
         {
             meshMergerSpawnEnviromentObjects.clearList();

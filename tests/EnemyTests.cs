@@ -145,6 +145,19 @@ public class EnemyTests : EngineTest
 	}
 
 	[Fact]
+	public void HomingPigeonHoldsBackWhenTheWayToTheGullIsBlocked()
+	{
+		Still();
+		Play.Fly(70);
+		Pigeon pigeon = Group.GetComponentsInChildren<Pigeon>()[0];
+		pigeon.homing = true;
+		Vector3 at = pigeon.transform.position;
+		Play.Box("Awning", (at + GameScene.Gull.transform.position) / 2, Vector3.one * 2).layer = 12;
+		Engine.Step(1f / 60);
+		Assert.Equal(at, pigeon.transform.position);
+	}
+
+	[Fact]
 	public void TriggersStopAndResumeSpawning()
 	{
 		Still();
@@ -319,11 +332,12 @@ public class EnemyTests : EngineTest
 	public void PedestriansStandStillInTheTutorialAndAfterAttacking()
 	{
 		Still();
-		NPCBehaviour kid = Play.Pedestrian("Kid", new Vector3(0, 0, 3)), hobo = Play.Pedestrian("Hobo", new Vector3(5, 0, 30)),
+		NPCBehaviour kid = Play.Pedestrian("Kid", new Vector3(0, 0, 2.5f)), hobo = Play.Pedestrian("Hobo", new Vector3(5, 0, 30)),
 			teen = Play.Pedestrian("Teen", new Vector3(-5, 0, 30));
 		hobo.inTutorial = true;
 		Play.Fly(3);
-		// Run into by the gull, the kid attacks.
+		// Run into by the gull, the kid turns to it and attacks.
+		Play.Near(Vector3.forward, kid.transform.forward);
 		Animation mesh = kid.transform.Find("Mesh").animation;
 		Assert.Equal("Attack", mesh.started.Last());
 		Assert.Equal(2, mesh["Attack"].speed);

@@ -216,6 +216,10 @@ public class LevelTests : EngineTest
 		GameScene.Gull.gullSpeed = 0;
 		SpawnScenery scenery = Object.FindObjectOfType<SpawnScenery>();
 		var pool = GameObject.Find("Scenery").transform.Cast<Transform>().ToList();
+		// The type twice on each side: a roll places one building, for the first entry it falls in.
+		foreach (SpawnScenery.SceneryLayer layer in scenery.layers) layer.sceneries = new[] { 0, 0 };
+		Engine.Step(1f / 60);
+		Assert.Equal(2, Play.Active(pool.Select(t => t.gameObject)));
 		Engine.Run(0.5f);
 		// One 20-long building a frame on each side until the side's end passes the camera (-8) + 200.
 		var placed = pool.Where(t => t.gameObject.activeSelf).ToList();

@@ -218,4 +218,18 @@ public class PickupTests : EngineTest
 		Assert.Equal(5, Controller.CurrentCoins);
 		Assert.Equal("5 coin streak!", GameScene.Hud.streakNotes[0].text);
 	}
+
+	[Fact]
+	public void BalloonSwingsBackAtTheEdgeWithoutSnapping()
+	{
+		Scene();
+		var balloon = new GameObject("Balloon") { tag = "Samps" };
+		balloon.transform.position = new Vector3(5, 1.5f, 30);
+		balloon.transform.eulerAngles = new Vector3(0, 30, 0);
+		balloon.AddComponent<SampsBaloon>();
+		// Past the edge its heading is mirrored, then turned toward a step at a time.
+		Engine.Step(frame);
+		Engine.Step(frame);
+		Assert.InRange(balloon.transform.eulerAngles.y, 1, 29);
+	}
 }

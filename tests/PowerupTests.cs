@@ -205,10 +205,17 @@ public class PowerupTests : EngineTest
 		Engine.Run(0.2f);
 		Assert.Equal(59.9f, Controller.PowerupTime, 3);
 
-		// A touch outside the input region overrides the key.
-		Input.touches = new[] { new Touch { position = new Vector2(-10, -10) } };
+		// A touch outside the input region fires only with the key held, or beside a touch inside it.
+		Touch outside = new Touch { position = new Vector2(-10, -10) }, inside = new Touch { position = new Vector2(10, 10) };
+		Input.touches = new[] { outside };
+		Engine.Run(0.2f);
+		Assert.Equal(39.9f, Controller.PowerupTime, 3);
+		Input.SetKey(KeyCode.LeftControl, false);
 		Engine.Run(0.5f);
-		Assert.Equal(59.9f, Controller.PowerupTime, 3);
+		Assert.Equal(39.9f, Controller.PowerupTime, 3);
+		Input.touches = new[] { inside, outside };
+		Engine.Step(frame);
+		Assert.Equal(19.9f, Controller.PowerupTime, 3);
 	}
 
 	[Fact]
@@ -233,11 +240,14 @@ public class PowerupTests : EngineTest
 		Engine.Run(0.15f);
 		Assert.Equal(57, Controller.PowerupTime, 3);
 
-		// Under 1 the time is cleared and the screech ends.
+		// Under 1 the time is cleared, the screech ends and its last effect goes.
+		System.Func<int> effects = () => Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "shout(Clone)");
+		Assert.Equal(2, effects());
 		Controller.PowerupTime = 0.5f;
 		Engine.Step(frame);
 		Assert.Equal(0, Controller.PowerupTime);
 		Assert.False(Gull.GetComponent<Shout>().Enabled);
+		Assert.Equal(1, effects());
 	}
 
 	[Fact]

@@ -26,10 +26,11 @@ public class RoadTests : EngineTest
 	}
 
 	/// <summary>The scene after eight frames: the road laid up to its first wait.</summary>
-	static void Scene()
+	static void Scene(bool buildings = true)
 	{
 		RoadScene.junctionChoice = "left";
 		RoadScene.Build();
+		Generator.useBuildings = buildings;
 		for (int i = 0; i < 8; i++) Engine.Step(frame);
 	}
 
@@ -164,12 +165,13 @@ public class RoadTests : EngineTest
 	}
 
 	[Theory]
-	[InlineData("left", 1)]
-	[InlineData("right", -1)]
-	[InlineData("front", 0)]
-	public void JunctionResolvesToTheRoadTaken(string way, int heading)
+	[InlineData("left", 1, true)]
+	[InlineData("right", -1, true)]
+	[InlineData("front", 0, true)]
+	[InlineData("left", 1, false)]
+	public void JunctionResolvesToTheRoadTaken(string way, int heading, bool buildings)
 	{
-		Scene();
+		Scene(buildings);
 		List<GameObject> main = Queue.ToList(), left = Generator.junctionLeft_provisionalQueue.ToList(), right = Generator.junctionRight_provisionalQueue.ToList();
 		List<GameObject> taken = way == "left" ? left : way == "right" ? right : main;
 		Vector3 junction = main[4].transform.position;
@@ -191,6 +193,19 @@ public class RoadTests : EngineTest
 		Leave(Queue[0]);
 		Near(new Vector3(0, 0, heading), Queue.Last().transform.forward);
 		Assert.Equal(60 * heading, Queue.Last().transform.position.z - last.z, 3);
+	}
+
+	[Fact]
+	public void PoolOutOfBuildingsOfEverySizeMakesMore()
+	{
+		RoadScene.Build();
+		Generator.instantiateMoreWhenBuildingNotFinded = false;
+		Engine.Step(frame);
+		// No free building of any size is left.
+		Generator.go_Pool.RemoveAll(g => g.CompareTag("building"));
+		for (int i = 0; i < 7; i++) Engine.Step(frame);
+		Assert.Equal(15, Generator.junctionRight_provisionalQueue.Count);
+		Assert.All(Queue, p => Assert.NotEmpty(Children(p, g => g.CompareTag("building"))));
 	}
 
 	[Fact]

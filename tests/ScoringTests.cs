@@ -274,9 +274,9 @@ public class ScoringTests : EngineTest
 	[Fact]
 	public void ResetClearsTheSavedTableAndBest()
 	{
+		PlayerPrefs.SetInt("highScore", 900);
 		Scores scores = Flight();
 		scores.AddNewScore(900, "Ann");
-		PlayerPrefs.SetInt("highScore", 900);
 		scores.ResetScores();
 
 		Assert.All(scores.HighScores, s => Assert.Equal(0, s.points));
@@ -285,5 +285,10 @@ public class ScoringTests : EngineTest
 		Assert.False(PlayerPrefs.HasKey("HighScorePoints"));
 		Assert.False(PlayerPrefs.HasKey("HighScoreNames"));
 		Assert.Equal(0, scores.HighScore);
+
+		// A flight below the old best is the new best.
+		scores.AddToCurrentScore(500, Scores.PointType.Shot);
+		Assert.True(scores.highScoreNotice);
+		Assert.Equal(500, scores.HighScore);
 	}
 }

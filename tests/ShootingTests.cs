@@ -39,9 +39,11 @@ public class ShootingTests : EngineTest
 		Transform bullet = Pool.GetChild(0);
 		Assert.True(bullet.gameObject.activeSelf);
 		Assert.Equal(5 + 1f / 60, Gun.Ammo, 4);
-		// It flies on at 30 a second and the ammo comes back at 1 a second.
+		// It flies at the kid at 30 a second and the ammo comes back at 1 a second.
 		Engine.Run(0.5f);
-		Assert.Equal(new Vector3(0, 1.5f, 16.5f), bullet.position);
+		Vector3 aim = (kid.transform.position - GameScene.Gull.transform.position).normalized;
+		Play.Near(aim, bullet.forward);
+		Play.Near(new Vector3(0, 1.5f, 1.5f) + aim * 15, bullet.position);
 		Assert.Equal(5.5f + 1f / 60, Gun.Ammo, 3);
 		Engine.Run(0.5f);
 		Assert.True(kid.hit);
