@@ -3054,25 +3054,20 @@ public class terrainDynamicGenerator : MonoBehaviour {
     /// </summary>
     void clearProvisionalSpawnsAndMerge()
     {
-        if (useBuildings)
-        {
-        meshMergerSpawnProvisionalBuildingsLeft.clean();
-        meshMergerSpawnProvisionalBuildingsRight.clean();
-        }
         meshMergerSpawnProvisional.clean();
 
         meshMergerSpawnProvisional.clearList();
-        if (useBuildings)
-        {
-        meshMergerSpawnProvisionalBuildingsLeft.clearList();
-        meshMergerSpawnProvisionalBuildingsRight.clearList();
-        }
 
         meshMergerSpawn.clearList();
         meshMergerSpawn.mergeListWithChilds(queue);
 
         if (useBuildings)
         {
+        meshMergerSpawnProvisionalBuildingsLeft.clean();
+        meshMergerSpawnProvisionalBuildingsRight.clean();
+        meshMergerSpawnProvisionalBuildingsLeft.clearList();
+        meshMergerSpawnProvisionalBuildingsRight.clearList();
+
         meshMergerSpawnBuildings.clearList();
 		
 		if (mergeAllBuildings || queue.Count < 10)
