@@ -369,7 +369,7 @@ public static class GameScene
 	}
 
 	/// <summary>
-	/// What the game-over screen does at the end of a flight (the first commit holds none): the
+	/// What the game-over screen does at the end of a flight (the scripts hold none): the
 	/// flight ends, its score goes into the table, its coins into the saved total, and the
 	/// preferences are saved.
 	/// </summary>

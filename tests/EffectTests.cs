@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J19: the gull's trail and sounds, vehicle blink and hit sounds, the crane loop, the intro, the
+/// The gull's trail and sounds, vehicle blink and hit sounds, the crane loop, the intro, the
 /// blur switched off and the render queues.
 /// </summary>
 public class EffectTests : EngineTest
@@ -184,7 +184,7 @@ public class EffectTests : EngineTest
 	}
 }
 
-/// <summary>J20: the tutorial prompts and the tutorial flag set by the triggers the gull flies through.</summary>
+/// <summary>The tutorial prompts and the tutorial flag set by the triggers the gull flies through.</summary>
 public class TutorialTests : EngineTest
 {
 	static GullControl Prompts { get { return GameScene.Gull.GetComponent<GullControl>(); } }

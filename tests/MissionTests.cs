@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J10 missions and the daily challenge: texts, bars, completion, sets, browsing, pause screen.</summary>
+/// <summary>Missions and the daily challenge: texts, bars, completion, sets, browsing, pause screen.</summary>
 public class MissionTests : EngineTest
 {
 	/// <summary>A daily challenge none of these tests completes.</summary>

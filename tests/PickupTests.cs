@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J18: pickups by type, rising and bobbing, homing and shrinking away, the ring's points, boost
+/// Pickups by type, rising and bobbing, homing and shrinking away, the ring's points, boost
 /// and chime, and the popped balloon's coins.
 /// </summary>
 public class PickupTests : EngineTest

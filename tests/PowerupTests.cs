@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J17: the power-up spawned and picked up, its time by level, rapid fire's locks and homing shots,
+/// The power-up spawned and picked up, its time by level, rapid fire's locks and homing shots,
 /// the screech and the supply drop.
 /// </summary>
 public class PowerupTests : EngineTest

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J21: the road generator's pieces, turns, junctions and recycling, the merged lists, the legacy
+/// The road generator's pieces, turns, junctions and recycling, the merged lists, the legacy
 /// gull's keys and LevelGenerator's section.
 /// </summary>
 public class RoadTests : EngineTest

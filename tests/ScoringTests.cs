@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J9 scoring: time score, combos, high score, streaks, the saved table, ScoreFlash.</summary>
+/// <summary>Scoring: time score, combos, high score, streaks, the saved table, ScoreFlash.</summary>
 public class ScoringTests : EngineTest
 {
 	static readonly Color Gold = new Color(1f, 0.84f, 0f);
