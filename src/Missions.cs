@@ -1498,8 +1498,7 @@ public class Missions : MonoBehaviour
 	/// The challenge string must match the daily challenge text exactly, or the call does nothing.
 	/// </summary>
 	public void IncrementDailyChallenge(string challengeType, int value){
-		string currentMission = dailychallenge.GetCurrentChallenge();
-		if(currentMission == challengeType){
+		if(dailychallenge.GetCurrentChallenge() == challengeType){
 			// Completion is detected by a change across the increment, so the banner and save
 			// happen only once, on the call that finishes the challenge.
 			bool before = dailychallenge.missionComplete;

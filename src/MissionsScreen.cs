@@ -8,8 +8,6 @@ public class MissionsScreen : GUIScreen
 	public Texture progressBar;
 	public Texture progressMask;
 
-	static Dictionary<string, int> cp = null;
-		
 	protected string nextCommand;
 	
 	protected override void ButtonHit(string ButtonName)

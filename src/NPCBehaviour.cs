@@ -306,7 +306,7 @@ public class NPCBehaviour : MonoBehaviour {
 			attacked = true;
 		}
 		
-		Vector3 TranspPos = (Vector3)PlayerPos;
+		Vector3 TranspPos = PlayerPos;
 		TranspPos.y = myTransform.position.y;
 		
 		transform.LookAt(TranspPos);

@@ -29,7 +29,6 @@ public class PauseController : MonoBehaviour {
 
 	void Start () {
 		challengeComplete.gameObject.SetActive(false);
-		float xScale = 0;
 
 		challengeName.text = "" + dailychallenge.GetCurrentChallenge();
 	

@@ -110,7 +110,7 @@ public class PlayerBullet : MonoBehaviour
             // overshoot and orbit the target.
             float modifier = 1.5f;
             var shotDir = (target.transform.position - transform.position).normalized;
-            if (((float)UnityEngine.Vector3.Distance(target.transform.position, transform.position) < 1.0f))
+            if (Vector3.Distance(target.transform.position, transform.position) < 1.0f)
             {
                 modifier = 0.5f;
             }

@@ -67,9 +67,8 @@ public class RapidFire : MonoBehaviour , IShooter, IPowerup
 		if(isEnabled == true && gameController.PowerupTime > 0F)
 		{
 			lockOnTargets = GetNearestEnemies();
-			bool powerup_active = gameController.PowerupTime > 0F;
 
-			if(!powerup_active) 
+			if(gameController.PowerupTime <= 0F) 
 			{
 				isEnabled = false;
 			}
@@ -135,7 +134,7 @@ public class RapidFire : MonoBehaviour , IShooter, IPowerup
 		{
 			foreach(GameObject target in lockOnTargets)
 			{
-			    GameObject b = (GameObject)(PoolManager.Pools["PlayerPoop"].Spawn(bullet.transform)).gameObject;
+			    GameObject b = PoolManager.Pools["PlayerPoop"].Spawn(bullet.transform).gameObject;
 				  PlayerBullet pb = b.GetComponent<PlayerBullet>();
 				  pb.Init(Inertia);
           // Origin is a struct parameter, so the offset accumulates across the loop. With three
@@ -149,7 +148,7 @@ public class RapidFire : MonoBehaviour , IShooter, IPowerup
 		}
     else
     {
-        GameObject b = (GameObject)(PoolManager.Pools["PlayerPoop"].Spawn(bullet.transform)).gameObject;
+        GameObject b = PoolManager.Pools["PlayerPoop"].Spawn(bullet.transform).gameObject;
 				 PlayerBullet pb = b.GetComponent<PlayerBullet>();
 				  pb.Init(Inertia);
           Origin.z += 1.5F;

@@ -19,7 +19,7 @@ public class Ring : MonoBehaviour {
     void Awake()
     {
         myTransform = transform;
-        animator = GetComponent<Animator>() as Animator;
+        animator = GetComponent<Animator>();
 
         gameController = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
     }

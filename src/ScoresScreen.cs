@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 public class ScoresScreen : GUIScreen {
     
-    private static Dictionary<string, int> cq;
-    
     string nextCommand;
     
     public GameObject titleScreen;

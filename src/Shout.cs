@@ -49,9 +49,7 @@ public class Shout : MonoBehaviour , IShooter, IPowerup
 	  // power is switched off.
 	  if(isEnabled == true)
 	  {
-    bool powerup_active = gameController.PowerupTime >= 1F;
-		
-		  if(!powerup_active) 
+		  if(gameController.PowerupTime < 1F) 
 		  {
 		  isEnabled = false;
       UnityEngine.Object.Destroy(fx_shout);
@@ -84,7 +82,7 @@ public class Shout : MonoBehaviour , IShooter, IPowerup
 
 	public float Ammo {
 		get {
-			return (float) ammo;
+			return ammo;
 		}
 
 		set {
@@ -93,7 +91,7 @@ public class Shout : MonoBehaviour , IShooter, IPowerup
 
 	public float MaxAmmo {
 		get {
-			return (float) maxAmmo;
+			return maxAmmo;
 		}
 
 		set {
