@@ -69,12 +69,12 @@ public class NPCBehaviour : MonoBehaviour {
 		waitTime = GetWaitTime();
 		capsuleCollider.enabled = true;	
 		
-		// x only feeds the parity test below, so together with the rounded time it flips roughly a
-		// quarter of spawns by 180 degrees.
-		float x = (myTransform.position.z * transform.position.z * Random.Range(0,123));
+		// flipRoll only feeds the parity test below, so together with the rounded time it flips
+		// roughly a quarter of spawns by 180 degrees.
+		float flipRoll = (myTransform.position.z * transform.position.z * Random.Range(0,123));
 		
 		//Random rotation
-		if(Mathf.Round(Time.time) % 2 == 0 && Mathf.Round(x) % 2 == 0) {
+		if(Mathf.Round(Time.time) % 2 == 0 && Mathf.Round(flipRoll) % 2 == 0) {
 			myTransform.rotation *= Quaternion.Euler(0, 180, 0);
 		}
 
@@ -88,10 +88,10 @@ public class NPCBehaviour : MonoBehaviour {
 		myTransform = transform;
 		myTransform.localPosition = StartPos;
 		
-		float x = (myTransform.position.z * transform.position.z * Random.Range(0,123));
+		float flipRoll = (myTransform.position.z * transform.position.z * Random.Range(0,123));
 				
 		//Random rotation
-		if(Mathf.Round(Time.time) % 2 == 0 && Mathf.Round(x) % 2 == 0) {
+		if(Mathf.Round(Time.time) % 2 == 0 && Mathf.Round(flipRoll) % 2 == 0) {
 			myTransform.rotation = Rotation;
 		} else {
 			myTransform.rotation = Rotation = (Rotation * Quaternion.Euler(0, 180, 0));
@@ -367,10 +367,10 @@ public class NPCBehaviour : MonoBehaviour {
 		
 		// A child named CH is detached and moved to the origin so it is left behind when the
 		// pedestrian is reused.
-		Transform conveyorBelt = transform.FindChild("CH");
-		if(conveyorBelt != null){
-			conveyorBelt.transform.parent = null;
-			conveyorBelt.transform.position = Vector3.zero;
+		Transform crosshair = transform.FindChild("CH");
+		if(crosshair != null){
+			crosshair.transform.parent = null;
+			crosshair.transform.position = Vector3.zero;
 		}
 	}
 }

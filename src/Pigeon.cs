@@ -37,7 +37,7 @@ public class Pigeon : MonoBehaviour {
 	
 	
 	private GullControl player;
-	private Missions shootEnemy;
+	private Missions gameMissions;
 	private Scores scoreKeeper;
 	public Collider enemyBirdCollider;
 	private GameController gameController;
@@ -283,8 +283,8 @@ public class Pigeon : MonoBehaviour {
 		scoreKeeper.AddToCurrentScore(pointsWorth, Scores.PointType.Shot);
 		scoreKeeper.birdoShot = true;
 		
-		shootEnemy = (GameObject.Find("Missions")).GetComponent<Missions>();
-		shootEnemy.ShootBirds(gameObject.name);
+		gameMissions = (GameObject.Find("Missions")).GetComponent<Missions>();
+		gameMissions.ShootBirds(gameObject.name);
 		enemyBirdCollider.enabled = false;
 		Die();
 		// Three coins are spawned 0.1 s apart by Update reading spawnCoin; the coroutine needs the

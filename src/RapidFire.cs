@@ -273,7 +273,7 @@ public class RapidFire : MonoBehaviour , IShooter, IPowerup
 		// Releasing crosshairs behind the gull first makes them available for this pass.
 		clearCrosshairs();
    	Vector3 position = gullTransform.position;
-		NPCBehaviour nPCBehaviour;
+		NPCBehaviour npcBehaviour;
 
 		   	foreach(GameObject go in npcmodels)
 		   	{
@@ -282,8 +282,8 @@ public class RapidFire : MonoBehaviour , IShooter, IPowerup
         {
         			if(go.transform.position.z > position.z)
         			{
-								 nPCBehaviour = go.GetComponent<NPCBehaviour>();
-								if (nPCBehaviour.hit)
+								 npcBehaviour = go.GetComponent<NPCBehaviour>();
+								if (npcBehaviour.hit)
 									continue;
                	closest.Add(go);
 		        		GameObject crosshair = returnNextCrosshair();

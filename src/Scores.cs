@@ -52,7 +52,7 @@ public class Scores : MonoBehaviour
 	/// combo.
 	/// </summary>
 	private static float time = 0.7f;
-	private int ss;
+	private int comboPoints;
 
 	private GullBehaviour seagull;
 	private GameHUD HUD;
@@ -175,28 +175,28 @@ public class Scores : MonoBehaviour
 				
 				// Combo labels are scaled by both multipliers; with multiplier 2 and base 1,
 				// "Fly-by!" covers totals from 50 up to 99.
-				if (ss >= ( 25 * multiplier *  experienceController.baseMultiplier) && ss < ( 50 * multiplier * experienceController.baseMultiplier)) {
+				if (comboPoints >= ( 25 * multiplier *  experienceController.baseMultiplier) && comboPoints < ( 50 * multiplier * experienceController.baseMultiplier)) {
 					toGold = 0.75f;
 					notifierColour = new Color (1f, 1f, toGold);
 					ScoreAdd_1.color = notifierColour;
 					ScoreAdd_1.text = "Fly-by!";
 					ScoreAdd_1.animation.Stop ("ScoreAdded");
 					ScoreAdd_1.animation.Play ("ScoreAdded");
-				} else if (ss >= ( 50 * multiplier * experienceController.baseMultiplier) && ss < ( 75 * multiplier * experienceController.baseMultiplier)) {
+				} else if (comboPoints >= ( 50 * multiplier * experienceController.baseMultiplier) && comboPoints < ( 75 * multiplier * experienceController.baseMultiplier)) {
 					toGold = 0.50f;
 					notifierColour = new Color (1f, 1f, toGold);
 					ScoreAdd_1.color = notifierColour;
 					ScoreAdd_1.text = "Strider!";
 					ScoreAdd_1.animation.Stop ("ScoreAdded");
 					ScoreAdd_1.animation.Play ("ScoreAdded");
-				} else if (ss >= ( 75 * multiplier * experienceController.baseMultiplier) && ss< (100 * multiplier *  experienceController.baseMultiplier)) {
+				} else if (comboPoints >= ( 75 * multiplier * experienceController.baseMultiplier) && comboPoints< (100 * multiplier *  experienceController.baseMultiplier)) {
 					toGold = 0.25f;
 					notifierColour = new Color (1f, 1f, toGold);
 					ScoreAdd_1.color = notifierColour;
 					ScoreAdd_1.text = "Danger Zone!";
 					ScoreAdd_1.animation.Stop ("ScoreAdded");
 					ScoreAdd_1.animation.Play ("ScoreAdded");
-				} else if (ss >= (100 * multiplier * experienceController.baseMultiplier)) {
+				} else if (comboPoints >= (100 * multiplier * experienceController.baseMultiplier)) {
 					toGold = 0;
 					notifierColour = new Color (1f, 1f, toGold);
 					ScoreAdd_1.color = notifierColour;
@@ -307,24 +307,24 @@ public class Scores : MonoBehaviour
 			// Starts a new combo once the previous window has run out; otherwise the award joins
 			// the running total.
 			if(countDownOver) {
-				ss = Points;
+				comboPoints = Points;
 				toGold = 1;
 				notifierColour = new Color(1f,1f,toGold);
 				ScoreAdd_1.color = notifierColour;
-				ScoreAdd_1.text = "+" + ss; 
+				ScoreAdd_1.text = "+" + comboPoints; 
 				ScoreAdd_1.animation.Stop("ScoreAdded");
 				ScoreAdd_1.animation.Play("ScoreAdded");
 				countDownOver = false;
 				countDownTime = time;
 				timing = true;
 			} else {
-				ss += Points;
+				comboPoints += Points;
 				// Each chained award shifts the label further toward gold: after four chained
 				// awards the blue channel is 0.8.
 				toGold -= .05f;
 				notifierColour = new Color(1f, 1f, toGold); 
 				ScoreAdd_1.color = notifierColour;
-				ScoreAdd_1.text = "+" + ss; 
+				ScoreAdd_1.text = "+" + comboPoints; 
 				ScoreAdd_1.animation.Stop("ScoreAdded");
 				ScoreAdd_1.animation.Play("ScoreAdded");
 				timing = true;
