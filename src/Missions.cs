@@ -438,13 +438,13 @@ public class Missions : MonoBehaviour
 	/// <summary>
 	/// Dodges the car streak.
 	/// </summary>
-	/// <param name="LastStreak">Last streak.</param>
-	public void DodgeCarStreak(string LastStreak)
+	/// <param name="objectName">The name of the object hit, dodged or picked up.</param>
+	public void DodgeCarStreak(string objectName)
 	{
 		bool dodgeCarsMission = false;
 		if(this.missionOneDefinition.missionType == MissionType.DodgeCars && !this.pauseOneCompletion.enabled)
 		{
-			// Each call counts one dodge. The streak text passed in is not read.
+			// Each call counts one dodge. The name passed in is not read.
 			this.carsDodged += 1;
 			if (this.carsDodged >= this.missionOneDefinition.missionAmount) {
 				this.carsDodged = 0;
@@ -473,8 +473,8 @@ public class Missions : MonoBehaviour
 	/// <summary>
 	/// Dodges the missiles.
 	/// </summary>
-	/// <param name="LastStreak">Last streak.</param>
-	public void DodgeMissiles(string LastStreak)
+	/// <param name="objectName">The name of the object hit, dodged or picked up.</param>
+	public void DodgeMissiles(string objectName)
 	{
 		if (!dailychallenge.IsCurrentMissionComplete) {
 			// Every call counts one missile toward the daily challenge, whatever mission one is.
@@ -511,16 +511,16 @@ public class Missions : MonoBehaviour
 	/// <summary>
 	/// Collections the missions.
 	/// </summary>
-	/// <param name="LastStreak">Last streak.</param>
-	public void CollectionMissions(string LastStreak)
+	/// <param name="objectName">The name of the object hit, dodged or picked up.</param>
+	public void CollectionMissions(string objectName)
 	{
 		bool coinMission = false;
 		bool burgerMission = false;
 		bool lollyMission = false;
 		bool tunaMission = false;
-		// Collect items are matched by substring, so the streak text only has to contain the item
-		// name. Several branches can fire on one call if the text contains more than one name.
-		if(LastStreak.Contains(collectItems[0]))
+		// Collect items are matched by substring, so the object name only has to contain the item
+		// name. Several branches can fire on one call if it contains more than one item name.
+		if(objectName.Contains(collectItems[0]))
 		{
 			if (!dailychallenge.IsCurrentMissionComplete) {
 				// Each matching call adds exactly one to the daily coin total.
@@ -555,7 +555,7 @@ public class Missions : MonoBehaviour
 				}
 			}
 		}
-		if(LastStreak.Contains(collectItems[1]))
+		if(objectName.Contains(collectItems[1]))
 		{
 			if (!dailychallenge.IsCurrentMissionComplete) {
 				IncrementDailyChallenge ("Collect 15 burgers (in total)", 1);
@@ -589,7 +589,7 @@ public class Missions : MonoBehaviour
 				}
 			}
 		}
-		if(LastStreak.Contains(collectItems[2]))
+		if(objectName.Contains(collectItems[2]))
 		{
 			if (!dailychallenge.IsCurrentMissionComplete) {
 				IncrementDailyChallenge ("Collect 15 lollies (in total)", 1);
@@ -621,7 +621,7 @@ public class Missions : MonoBehaviour
 				}
 			}
 		}
-		if(LastStreak.Contains(collectItems[3]))
+		if(objectName.Contains(collectItems[3]))
 		{
 			if (!dailychallenge.IsCurrentMissionComplete) {
 				IncrementDailyChallenge ("Collect 15 tuna cans (in total)", 1);
@@ -658,8 +658,8 @@ public class Missions : MonoBehaviour
 	/// <summary>
 	/// Powerup streak.
 	/// </summary>
-	/// <param name="LastStreak">Last streak.</param>
-	public void PowerupStreak(string LastStreak)
+	/// <param name="objectName">The name of the object hit, dodged or picked up.</param>
+	public void PowerupStreak(string objectName)
 	{
 		bool powerupMission = false;
 		// Every call counts one powerup toward the daily challenge, whatever mission two is.
@@ -696,8 +696,8 @@ public class Missions : MonoBehaviour
 	/// <summary>
 	/// Shoots the birds.
 	/// </summary>
-	/// <param name="LastStreak">Last streak.</param>
-	public void ShootBirds(string LastStreak)
+	/// <param name="objectName">The name of the object hit, dodged or picked up.</param>
+	public void ShootBirds(string objectName)
 	{
 		bool pigeonMission = false;
 		bool crowMission = false;
@@ -708,7 +708,7 @@ public class Missions : MonoBehaviour
 		}
 		// Birds are matched by exact equality with enemyBirds entries, unlike the substring test
 		// for collect items. The array needs at least two entries.
-		if(LastStreak == this.enemyBirds[0])
+		if(objectName == this.enemyBirds[0])
 		{
 			if(this.missionThreeDefinition.missionType == MissionType.ShootPigeon && !this.pauseThreeCompletion.enabled)
 			{
@@ -736,7 +736,7 @@ public class Missions : MonoBehaviour
 				}
 			}
 		}
-		if(LastStreak == this.enemyBirds[1])
+		if(objectName == this.enemyBirds[1])
 		{
 			if(this.missionThreeDefinition.missionType == MissionType.ShootCrow && !this.pauseThreeCompletion.enabled)
 			{
@@ -802,8 +802,8 @@ public class Missions : MonoBehaviour
 	/// <summary>
 	/// Shoots the car streak.
 	/// </summary>
-	/// <param name="LastStreak">Last streak.</param>
-	public void ShootCarStreak(string LastStreak)
+	/// <param name="objectName">The name of the object hit, dodged or picked up.</param>
+	public void ShootCarStreak(string objectName)
 	{
 		bool carsMission = false;
 		if (!dailychallenge.IsCurrentMissionComplete) {
@@ -811,7 +811,7 @@ public class Missions : MonoBehaviour
 		}
 		// Cars are recognised by entries 5 to 7 of collectItems, so that array needs at least
 		// eight entries.
-		if(LastStreak == collectItems[5] || LastStreak == collectItems[6] || LastStreak == collectItems[7])
+		if(objectName == collectItems[5] || objectName == collectItems[6] || objectName == collectItems[7])
 		{
 			if(this.missionThreeDefinition.missionType == MissionType.ShootCars && !this.pauseThreeCompletion.enabled)
 			{
@@ -1501,9 +1501,9 @@ public class Missions : MonoBehaviour
 		if(dailychallenge.GetCurrentChallenge() == challengeType){
 			// Completion is detected by a change across the increment, so the banner and save
 			// happen only once, on the call that finishes the challenge.
-			bool before = dailychallenge.missionComplete;
+			bool wasComplete = dailychallenge.missionComplete;
 			dailychallenge.IncreaseValue (value);
-			if(before != dailychallenge.missionComplete){
+			if(wasComplete != dailychallenge.missionComplete){
 				this.ShowDailyChallenge(dailychallenge.GetCurrentChallenge());
 				PlayerPrefs.Save();
 			}
