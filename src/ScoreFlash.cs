@@ -1,20 +1,20 @@
 using UnityEngine;
 
 public class ScoreFlash : MonoBehaviour {
-private Scores check;
+private Scores scoreKeeper;
 public UILabel tick;
 private bool beaten = false;
 private int counter = 0;
 	// Use this for initialization
 	void Start () {
-		check = GameObject.Find("GameManagers/ScoreKeeper").GetComponent<Scores>();
+		scoreKeeper = GameObject.Find("GameManagers/ScoreKeeper").GetComponent<Scores>();
 		tick = GameObject.Find("Menus/Camera/Anchor/HUD/ScoreFrame/Sprite/Label_1/HighScoreBroke").GetComponent<UILabel>();
 	}
 	
 	// Update is called once per frame
 	void Update () {
 	// The beaten flag makes the blink start only once, even though the notice stays true.
-	if (check.highScoreNotice == true && beaten == false){
+	if (scoreKeeper.highScoreNotice == true && beaten == false){
 			beaten = true;
 			InvokeRepeating("Flash", 0.0f, 0.3f);
 	}

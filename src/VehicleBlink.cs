@@ -10,10 +10,10 @@ public class VehicleBlink : MonoBehaviour
 
 	void Awake()
 	{	
-		sr = gameObject.GetComponent<SpriteRenderer>() as SpriteRenderer;
+		sr = gameObject.GetComponent<SpriteRenderer>();
 		sr.enabled = false;
 
-		anim = GetComponent<Animator>() as Animator;
+		anim = GetComponent<Animator>();
 	}	
 
 
