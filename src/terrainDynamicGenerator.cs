@@ -206,8 +206,8 @@ public class terrainDynamicGenerator : MonoBehaviour {
         //create object ornaments
         if(useEnviromentObjects)
         {
-            sbyte rndN = enviroment_objectsPrioritySystem();
-            fillWithObjects(aux.transform, rndN, pieces.straight);
+            sbyte rndNObjectsEnviroment = enviroment_objectsPrioritySystem();
+            fillWithObjects(aux.transform, rndNObjectsEnviroment, pieces.straight);
         }
         
         //add node to the gameobject container
@@ -320,45 +320,45 @@ public class terrainDynamicGenerator : MonoBehaviour {
     }
 
     //add pieces for prescripted, 
-    void setPrescriptedPieces(ushort pieceNum, pieces t)
+    void setPrescriptedPieces(ushort pieceNum, pieces type)
     {
-        ushort auxNumT;
-        switch (t)
+        ushort pieceCode;
+        switch (type)
         {
             case pieces.straight:
                 contStraight++;                
-                auxNumT = 1;
+                pieceCode = 1;
                 break;
             case pieces.leftCorner:
                 contCornerLeft++;
-                auxNumT = 2;
+                pieceCode = 2;
                 break;
             case pieces.rightCorner:
                 contCornerRight++;
-                auxNumT = 3;
+                pieceCode = 3;
                 break;
             case pieces.junction:
                 contJunction++;
-                auxNumT = 4;
+                pieceCode = 4;
                 break;
             case pieces.offsetStart:
                 contOffsetStart++;
-                auxNumT = 5;
+                pieceCode = 5;
                 break;
             case pieces.offsetEnd:
                 contOffsetEnd++;
-                auxNumT = 6;
+                pieceCode = 6;
                 break;
             default:
                 contStraight++;
                 // Code 0 falls into the "<= 1" branch of joining_pieces, so it is also built as a
                 // straight.
-                auxNumT = 0;
+                pieceCode = 0;
                 break;
         }
         ushort[] tempArray = new ushort[2];
         tempArray[0] = pieceNum;
-        tempArray[1] = auxNumT;
+        tempArray[1] = pieceCode;
         preScriptedPieces.Add(tempArray);
     }
 
@@ -743,23 +743,23 @@ public class terrainDynamicGenerator : MonoBehaviour {
             freeChildsWithTag(parent.transform, "building");
 
 
-            sbyte rndMenu = -1;
+            sbyte rndBridge = -1;
             //prescripted pieces always have buildings. A random number is only called for bridges.
             if (type == pieces.straight)
             {
                 // Only straights roll 0..10, and only 10 (about 1 in 20) selects a bridge. Every
-                // other piece type keeps rndMenu at -1 and always gets buildings.
-                rndMenu = (sbyte)Mathf.Round(Random.value * 10);
+                // other piece type keeps rndBridge at -1 and always gets buildings.
+                rndBridge = (sbyte)Mathf.Round(Random.value * 10);
             }
             
-            if (rndMenu > 9)
+            if (rndBridge > 9)
             {
                 //bridge selected
-                rndMenu = (sbyte)Mathf.Round(Random.value * (bridgesPrefabs.Length - 1));
-                rndMenu++;
+                rndBridge = (sbyte)Mathf.Round(Random.value * (bridgesPrefabs.Length - 1));
+                rndBridge++;
                 // A bridge is drawn into the same list l, so on success l holds exactly one
                 // element, which setBridge relies on.
-                aux = findOnPool("BridgePrefab" + rndMenu + "(Clone)", l);
+                aux = findOnPool("BridgePrefab" + rndBridge + "(Clone)", l);
 
 
                 if (aux != null)
@@ -1864,37 +1864,37 @@ public class terrainDynamicGenerator : MonoBehaviour {
     void create_GameObject_Pool()
     {
         //var for the container of the roads
-        int scale = (maxNumberPiecesStored * 5);
+        int roadsScale = (maxNumberPiecesStored * 5);
 
         /*var for cornerLeft. 2 instances added for just in 
          * case the array random numbers returns the same number
          * more times in a row*/
-        int scale2 = 2;
+        int leftCornersScale = 2;
 
         /*var for cornerRight. 2 instances added for just in 
          * case the array random numbers returns the same number
          * more times in a row*/
-        int scale3 = 2;
+        int rightCornersScale = 2;
 
         /*var for junction. 1 instance added*/
-        int scale4 = 1;
+        int junctionsScale = 1;
         //var containers of the arrays for the different kind of code structures
 
-        int scale5 = 20;
-        int scale6 = 20;
-        int buildingsScale = maxNumberPiecesStored * 7 ,
-        buildingsScale2 = maxNumberPiecesStored*5,
-        building3Scale = maxNumberPiecesStored*3;
+        int offsetStartsScale = 20;
+        int offsetEndsScale = 20;
+        int buildings1Scale = maxNumberPiecesStored * 7 ,
+        buildings2Scale = maxNumberPiecesStored*5,
+        buildings3Scale = maxNumberPiecesStored*3;
         int bridgesScale = 5;
         int enviromentObjectsScale = 15;
         //generate the pools for the gameobjects
-        PoolingFunction(terrainPrefabs, scale);
+        PoolingFunction(terrainPrefabs, roadsScale);
 
         // Corner, junction and offset pools take the larger of a floor value and the number of
         // times that type appears in the scripted list.
-        if (contCornerLeft < scale2)
+        if (contCornerLeft < leftCornersScale)
         {
-            PoolingFunction(terrainLeftCornersPrefabs, scale2);
+            PoolingFunction(terrainLeftCornersPrefabs, leftCornersScale);
         }
         else
         {
@@ -1902,18 +1902,18 @@ public class terrainDynamicGenerator : MonoBehaviour {
         }
 
 
-        if (contCornerRight < scale3)
+        if (contCornerRight < rightCornersScale)
         {
-            PoolingFunction(terrainRightCornersPrefabs, scale3);
+            PoolingFunction(terrainRightCornersPrefabs, rightCornersScale);
         }
         else
         {
             PoolingFunction(terrainRightCornersPrefabs, contCornerRight);
         }
 
-        if (contJunction < scale4)
+        if (contJunction < junctionsScale)
         {
-            PoolingFunction(terrainJunctionPrefabs, scale4);
+            PoolingFunction(terrainJunctionPrefabs, junctionsScale);
         }
         else
         {
@@ -1921,18 +1921,18 @@ public class terrainDynamicGenerator : MonoBehaviour {
         }
 
         
-        if (contOffsetStart < scale5)
+        if (contOffsetStart < offsetStartsScale)
         {
-            PoolingFunction(terrainOffsetStartPrefabs, scale5);
+            PoolingFunction(terrainOffsetStartPrefabs, offsetStartsScale);
         }
         else
         {
             PoolingFunction(terrainOffsetStartPrefabs, contOffsetStart);
         }
 
-        if (contOffsetEnd < scale6)
+        if (contOffsetEnd < offsetEndsScale)
         {
-            PoolingFunction(terrainOffsetEndsPrefabs, scale6);
+            PoolingFunction(terrainOffsetEndsPrefabs, offsetEndsScale);
         }
         else
         {
@@ -1940,9 +1940,9 @@ public class terrainDynamicGenerator : MonoBehaviour {
         }
 
         
-        PoolingFunction(buildingsPrefabsSize1, buildingsScale);
-        PoolingFunction(buildingsPrefabsSize2, buildingsScale2);
-        PoolingFunction(buildingsPrefabsSize3, building3Scale);
+        PoolingFunction(buildingsPrefabsSize1, buildings1Scale);
+        PoolingFunction(buildingsPrefabsSize2, buildings2Scale);
+        PoolingFunction(buildingsPrefabsSize3, buildings3Scale);
         PoolingFunction(bridgesPrefabs, bridgesScale);
         if (useEnviromentObjects)
         {
@@ -2026,14 +2026,12 @@ public class terrainDynamicGenerator : MonoBehaviour {
     /// </summary>
     GameObject findOnPool(string s)
     {
-        int index = 0;
         foreach (GameObject i in go_Pool)
         {
             if (i.name == s)
             {
                 return i;
             }
-            index++;
         }
         //"didn't found gameobject on array"
         return null;
@@ -2164,7 +2162,7 @@ public class terrainDynamicGenerator : MonoBehaviour {
             }
             else
             {
-                next_piece_direction = (direction)next_piece_direction - 1;
+                next_piece_direction = next_piece_direction - 1;
             }
         }
         else
@@ -2176,7 +2174,7 @@ public class terrainDynamicGenerator : MonoBehaviour {
             }
             else
             {
-                next_piece_direction = (direction)next_piece_direction + 1;
+                next_piece_direction = next_piece_direction + 1;
             }
         }
     }//rotate
@@ -2621,13 +2619,13 @@ public class terrainDynamicGenerator : MonoBehaviour {
     /// Turns a side-street piece perpendicular to the main heading and advances the running
     /// position by 60. Example: main heading front, left side, so yaw -90 and x -60.
     /// </summary>
-    void provisional_Side(GameObject c, ref Vector3 tempLastRoadPosition, isJunction side)
+    void provisional_Side(GameObject piece, ref Vector3 tempLastRoadPosition, isJunction side)
     {
         if (side == isJunction.left)
         {
             if(previous_piece_direction == direction.front)
             {
-                c.transform.rotation = Quaternion.Euler(new Vector3(0, -90, 0));
+                piece.transform.rotation = Quaternion.Euler(new Vector3(0, -90, 0));
                 tempLastRoadPosition.x += -60;
                 if(provisionalOffset < 0)
                 {
@@ -2642,7 +2640,7 @@ public class terrainDynamicGenerator : MonoBehaviour {
             else
             if(previous_piece_direction == direction.left)
             {
-                c.transform.rotation = Quaternion.Euler(new Vector3(0, 180, 0));
+                piece.transform.rotation = Quaternion.Euler(new Vector3(0, 180, 0));
                 tempLastRoadPosition.z += -60;
                 if(provisionalOffset < 0)
                 {
@@ -2657,7 +2655,7 @@ public class terrainDynamicGenerator : MonoBehaviour {
             else
             if(previous_piece_direction == direction.back)
             {
-                c.transform.rotation = Quaternion.Euler(new Vector3(0, 90, 0));
+                piece.transform.rotation = Quaternion.Euler(new Vector3(0, 90, 0));
                 tempLastRoadPosition.x += 60;
                 if(provisionalOffset < 0)
                 {
@@ -2672,7 +2670,7 @@ public class terrainDynamicGenerator : MonoBehaviour {
             else
             if(previous_piece_direction == direction.right)
             {
-                c.transform.rotation = Quaternion.identity;
+                piece.transform.rotation = Quaternion.identity;
                 tempLastRoadPosition.z += 60;
                 if(provisionalOffset < 0)
                 {
@@ -2690,7 +2688,7 @@ public class terrainDynamicGenerator : MonoBehaviour {
         {
             if(previous_piece_direction == direction.front)
             {
-                c.transform.rotation = Quaternion.Euler(new Vector3(0, 90, 0));
+                piece.transform.rotation = Quaternion.Euler(new Vector3(0, 90, 0));
                 tempLastRoadPosition.x += 60;
                 if(provisionalOffset < 0)
                 {
@@ -2705,7 +2703,7 @@ public class terrainDynamicGenerator : MonoBehaviour {
             else
             if(previous_piece_direction == direction.left)
             {
-                c.transform.rotation = Quaternion.identity;
+                piece.transform.rotation = Quaternion.identity;
                 tempLastRoadPosition.z += 60;
                 if(provisionalOffset < 0)
                 {
@@ -2721,7 +2719,7 @@ public class terrainDynamicGenerator : MonoBehaviour {
             if(previous_piece_direction == direction.back)
             {
                 tempLastRoadPosition.x += -60;
-                c.transform.rotation = Quaternion.Euler(new Vector3(0, -90, 0));
+                piece.transform.rotation = Quaternion.Euler(new Vector3(0, -90, 0));
                 if(provisionalOffset < 0)
                 {
                     tempLastRoadPosition.z -= 10;
@@ -2735,7 +2733,7 @@ public class terrainDynamicGenerator : MonoBehaviour {
             else
             if(previous_piece_direction == direction.right)
             {
-                c.transform.rotation = Quaternion.Euler(new Vector3(0, 180, 0));
+                piece.transform.rotation = Quaternion.Euler(new Vector3(0, 180, 0));
                 tempLastRoadPosition.z += -60;
                 if(provisionalOffset < 0)
                 {
@@ -2950,9 +2948,9 @@ public class terrainDynamicGenerator : MonoBehaviour {
                     poolImmerser();
                 }
                 //copy list from left provisional queue to the main queue
-                foreach (GameObject lAux1 in junctionLeft_provisionalQueue)
+                foreach (GameObject piece in junctionLeft_provisionalQueue)
                 {
-                    queue.Add(lAux1);
+                    queue.Add(piece);
                 }
 
 
@@ -2967,7 +2965,7 @@ public class terrainDynamicGenerator : MonoBehaviour {
                 {
                     // Turning left moves one step anticlockwise. front has no lower value, so it
                     // maps to left explicitly.
-                    next_piece_direction = previous_piece_direction = junctionDirection = (direction)junctionDirection - 1;
+                    next_piece_direction = previous_piece_direction = junctionDirection = junctionDirection - 1;
                 }
                 else
                 {
@@ -2992,9 +2990,9 @@ public class terrainDynamicGenerator : MonoBehaviour {
                     poolImmerser();
                 }
                 //copy list from right provisional queue to the main queue
-                foreach (GameObject lAux1 in junctionRight_provisionalQueue)
+                foreach (GameObject piece in junctionRight_provisionalQueue)
                 {
-                    queue.Add(lAux1);
+                    queue.Add(piece);
                 }
 
 
@@ -3007,7 +3005,7 @@ public class terrainDynamicGenerator : MonoBehaviour {
                 {
                     // Turning right moves one step clockwise. left is the last value, so it wraps
                     // to front explicitly.
-                    next_piece_direction = previous_piece_direction = junctionDirection = (direction)junctionDirection + 1;
+                    next_piece_direction = previous_piece_direction = junctionDirection = junctionDirection + 1;
                 }
                 else
                 {
