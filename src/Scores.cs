@@ -403,8 +403,7 @@ public class Scores : MonoBehaviour
 	public void ShowStreak(string StreakText)
 	{
 		// Always writes to the first streak label.
-		int streakId = 0;
-		streakNotes[streakId].text = StreakText;
+		streakNotes[0].text = StreakText;
 	}
 	
 	public void HideStreaks()

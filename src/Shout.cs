@@ -144,9 +144,7 @@ public class Shout : MonoBehaviour , IShooter, IPowerup
 	/// </summary>
 	private bool CheckForInput(ref Rect InputRegion)
 	{	
-		bool didHit = Input.GetKey(KeyCode.LeftControl);
-		
-		return didHit;
+		return Input.GetKey(KeyCode.LeftControl);
 	}
 	
 	public List<GameObject> LockOn {
